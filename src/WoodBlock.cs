@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaves as a NormalCan.
+/// </summary>
+public class WoodBlock : NormalCan 
+{
+}
