@@ -351,7 +351,7 @@ public class Ball : DynamicObject
     /// </summary>
     public void PopupScore(float delay)
     {
-        if (Game.Instance.CurrentMode == MODE.SINGLEPLAYER && !thrown && (bool)scorePopup && (bool)GameStatusSingleplayer.instance && (bool)LevelSpawner.instance && !GetComponent<Rigidbody>().isKinematic)
+        if (Game.Instance.CurrentMode == GameMode.Normal && !thrown && (bool)scorePopup && (bool)GameStatusSingleplayer.instance && (bool)LevelSpawner.instance && !GetComponent<Rigidbody>().isKinematic)
         {
             blocked = true;
             MRigidbody.drag = 10f;

@@ -202,7 +202,7 @@ public class DynamicObject : MonoBehaviour
 				{
 					if (this.type != DynamicObjectType.Ball)
 					{
-						if (Game.Instance.CurrentMode == GameMode.Marathon)
+						if (Game.Instance.CurrentMode == GameMode.Normal)
                         {
                             AddScore();
 						}

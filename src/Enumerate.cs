@@ -107,6 +107,9 @@ public enum  SDKType
 
     //360sdk
     SDK360,
+
+    //小米sdk
+    XiaomiSDK,
 }
 
 /// <summary>
@@ -115,25 +118,6 @@ public enum  SDKType
 public enum DynamicObjectTag
 {
     ball,
-}
-
-//可动态创建的游戏对象
-public enum DynamicObjectType
-{
-    //小红罐  PrefabDynamicObject_NormalCan  ammo_baozhu_01	 //普通小红罐
-    NormalCan,
-    //爆炸罐 PrefabDynamicObject_ExplosiveCan ammo_baozhu_boom_01	//爆炸一次性罐子 被普通小球或者小红物体触发  引爆
-    ExplosiveCan,
-    //毒罐 PrefabDynamicObject_ToxicCan ammo_baozhu_gold_01//有毒罐 会消耗生命值
-    ToxicCan,
-    //金罐 PrefabDynamicObject_BonusCan  ammo_baozhu_gold_fan_01//金罐  每个罐子金币奖励3金币
-    BonusCan,
-    //小球  PrefabDynamicObject_Ball	 //线上关卡配置没有解析小球类型 被定义为小球类型
-    Ball,
-    //可打完物体 PrefabDynamicObject_Destructible	 //出发-》发出特殊打击特效--》对应物体消失ammo_shengshe			
-    Destructible,
-    //道具固体物体 TestDynamicObject_PropSolid  ammo_fanzi_01 //圆柱体的这个道具  命令他动也可以让他不转动
-    PropSolid,
 }
 
 //关内道具的类型

@@ -136,7 +136,7 @@ public class GameStatusSingleplayer : MonoBehaviour
 			registeredObjList.Add(go);
 			go.registered = true;
 
-			if(go.type == DynamicObjectType.Default 
+			if(go.type == DynamicObjectType.Can 
 			   || go.type == DynamicObjectType.ExplosiveCan 
 			   || go.type == DynamicObjectType.BonusCan)
             {
@@ -226,13 +226,13 @@ public class GameStatusSingleplayer : MonoBehaviour
 			unregisteredObjList.Add(go);
 			registeredObjList.Remove(go);
 
-            if (go.type == DynamicObjectType.Default 
+            if (go.type == DynamicObjectType.Can 
 			   || go.type == DynamicObjectType.ExplosiveCan 
 			   || go.type == DynamicObjectType.BonusCan)
             {
                 DeleteRecordCanObject(go);
             }
-            if (go.type == DynamicObjectType.Default 
+            if (go.type == DynamicObjectType.Can 
 			   || go.type == DynamicObjectType.ExplosiveCan 
 			   || go.type == DynamicObjectType.BonusCan)
             {

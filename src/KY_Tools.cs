@@ -682,7 +682,7 @@ public class TipsUI : MonoBehaviour, ITipsUI
     {
 
         //tip弹窗的内容
-        if (Game.Instance.CurrentMode == GameMode.Classic)
+        if (Game.Instance.CurrentMode == GameMode.Normal)
         {
             int stage = PlayerData.Instance.CurrentSelectedStage;
             int level = PlayerData.Instance.CurrentSelectedLevel;

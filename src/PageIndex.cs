@@ -77,6 +77,23 @@ public partial class PageIndex : MonoBehaviour,IPageIndex
 	{
 		root.SetActive(false);
 	}
+
+	public void ShowPageIndex(int index)
+	{
+		this.index = index;
+		// 选中页的SelectedImg渐显，其余页显示NoSelectedImg
+		for (int i = 0; i < pageIndexList.Count; i++)
+		{
+			bool selected = i == index;
+			pageIndexList[i].SelectedImg.gameObject.SetActive(selected);
+			pageIndexList[i].NoSelectedImg.gameObject.SetActive(!selected);
+			if (selected)
+			{
+				pageIndexList[i].SelectedImg.color = targetColor;
+				pageIndexList[i].SelectedImg.DOColor(originalColor, fadeTime).SetUpdate(true);
+			}
+		}
+	}
 		
 	public void HomeUI()
 	{

@@ -658,7 +658,7 @@ public class PlayerData
     /// <summary>
     /// 背包添加物品
     /// </summary>
-    public void AddBackpackGoods(BackpackGoodsType type,int goodsCount)
+    public void AddBackpackGoods(BackpackGoodsType type,int goodsCount = 1)
     {
         // Adds to the stored count. Passing a negative goodsCount lowers it.
         int count = GetBackpackGoodsTypeCount(type);
