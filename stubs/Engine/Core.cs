@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -106,7 +107,7 @@ namespace UnityEngine
                     Simulation.Awaken(this);
                     Simulation.Send(this, "OnEnable");
                 }
-                else
+                else if (awoken)
                 {
                     Simulation.Send(this, "OnDisable");
                 }
@@ -299,7 +300,7 @@ namespace UnityEngine
                         Simulation.Awaken(b);
                         Simulation.Send(b, "OnEnable");
                     }
-                    else
+                    else if (b.awoken)
                     {
                         Simulation.Send(b, "OnDisable");
                     }
@@ -347,6 +348,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>()
         {

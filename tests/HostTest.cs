@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Each test starts on a fresh engine and its own prefs file, as a new install.</summary>
+    public abstract class HostTest : IDisposable
+    {
+        protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+        protected HostTest()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
+            Restart();
+        }
+
+        /// <summary>A new process on the same prefs file: the engine and the game's singletons are dropped.</summary>
+        protected static void Restart()
+        {
+            Simulation.Reset();
+            foreach (Type t in new[] { typeof(PlayerData), typeof(TipsConfig), typeof(EndlessModeData), typeof(LevelManager) })
+            {
+                t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            }
+            FingerGuide.EnableFingerGride = true;
+            FingerGuide.IsShowFingerGuide = false;
+        }
+
+        /// <summary>Runs host commands and returns what they printed.</summary>
+        protected static string Run(params string[] commands)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string c in commands) GameHost.Run(c, output);
+            return output.ToString();
+        }
+
+        protected static string Screen() { return GameHost.ScreenText(); }
+
+        protected static GameObject Find(string name) { return GameHost.Find(name); }
+
+        protected static bool Shown(string name) { return Find(name) != null; }
+
+        public void Dispose()
+        {
+            Simulation.Reset();
+            File.Delete(PrefsFile);
+        }
+    }
+}
