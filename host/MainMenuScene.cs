@@ -339,7 +339,8 @@ namespace Host
         {
             GameObject panel = Ui("MainPanel", canvas);
             List<GameObject> modules = new List<GameObject>();
-            for (int i = 0; i < 8; i++) modules.Add(Ui("Module" + i, canvas));
+            // The scene opens on Home, which shows the first three modules.
+            for (int i = 0; i < 8; i++) modules.Add(Ui("Module" + i, canvas, i < 3));
 
             GameObject settings = Ui("SettingPage", panel.transform);
             SettingPanel sp = settings.AddComponent<SettingPanel>();

@@ -41,6 +41,17 @@ namespace Tests
             return output.ToString();
         }
 
+        /// <summary>A returning player with saved progress, set through the game's own calls.</summary>
+        protected static void SavedProgress(int unlockStage, int unlockLevel)
+        {
+            PlayerData d = PlayerData.Instance;
+            d.IsAccessGameFirst = false;
+            d.Stamina = 50;
+            d.Diamond = 50;
+            d.UnlockStage = unlockStage;
+            d.UnlockLevel = unlockLevel;
+        }
+
         protected static string Screen() { return GameHost.ScreenText(); }
 
         protected static GameObject Find(string name) { return GameHost.Find(name); }

@@ -546,7 +546,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
                 }
             }
@@ -554,7 +554,7 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type t)
         {
-            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsSerializable && t != typeof(string) && !t.IsArray && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t != typeof(string) && !t.IsArray && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         /// <summary>Saved fields are never null after loading: empty arrays and lists, new plain serializable objects.</summary>

@@ -218,6 +218,9 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
+        /// <summary>The phone-side methods called, in order, with their arguments.</summary>
+        public static readonly List<string> Calls = new List<string>();
+
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             return (FieldType)(object)new AndroidJavaObject();
@@ -230,6 +233,7 @@ namespace UnityEngine
         /// </summary>
         public void Call(string methodName, params object[] args)
         {
+            Calls.Add(methodName + (args.Length > 0 ? " " + string.Join(" ", args) : ""));
             string answer;
             switch (methodName)
             {

@@ -85,6 +85,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.tweens.Clear();
             GuiLabels.Clear();
             PlayedClips.Clear();
+            AndroidJavaObject.Calls.Clear();
             Physics.Reset();
             QuitRequested = false;
             pendingScene = null;
