@@ -52,6 +52,24 @@ namespace Tests
             d.UnlockLevel = unlockLevel;
         }
 
+        /// <summary>From the main menu: opens the level's panel, starts it and waits for the level scene.</summary>
+        protected static void EnterLevel(int stage, int level)
+        {
+            Run("tap PlayBtn", "tap PageStage" + stage + "Btn", "tap Stage" + stage + "LevelsBtn", "tap Level" + stage + "-" + level, "tap StartBtn", "wait 3");
+            Assert.Equal("level" + stage + "-" + level, Application.loadedLevelName);
+        }
+
+        /// <summary>Runs frames until the condition holds; false if it never does within the limit.</summary>
+        protected static bool Until(Func<bool> condition, int maxFrames = 1200)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                Simulation.Step();
+            }
+            return condition();
+        }
+
         protected static string Screen() { return GameHost.ScreenText(); }
 
         protected static GameObject Find(string name) { return GameHost.Find(name); }
