@@ -22,6 +22,8 @@ namespace Host
             Simulation.RegisterScenes(n => Regex.IsMatch(n, @"^level[1-3]-([1-9]|1[0-9]|20)$"), LevelScene.Create);
             Simulation.RegisterPrefab("Prefabs/GamePlayUI/ScorePopup", LevelScene.Popup("ScorePopup", true));
             Simulation.LoadScene(Config.MAIN_UI);
+            // The log viewer's window, beside the Reporter the game adds.
+            Find("Game(Clone)").AddComponent<ReporterGUI>();
             Frames(1);
         }
 
@@ -132,6 +134,10 @@ namespace Host
                         break;
                     case "drag":
                         Drag(Need(parts, 1), float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture));
+                        break;
+                    case "tilt":
+                        Input.acceleration = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture));
+                        Frames(1);
                         break;
                     case "hit":
                         Physics.Deliver(Need(parts, 1), Need(parts, 2));

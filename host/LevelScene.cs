@@ -172,7 +172,9 @@ namespace Host
             Art(conveyor.DownTrack);
             conveyor.WheelList = new List<GameObject> { Obj("Wheel", conveyorGo.transform) };
 
-            WindArea wind = Trigger("WindArea", new Vector3(0, 2f, 3f), new Vector3(6f, 3f, 2f)).AddComponent<WindArea>();
+            Body("Crate", new Vector3(0, -2.5f, 5f));
+            // Across the balls' flight from the platform to the cans.
+            WindArea wind = Trigger("WindArea", new Vector3(-1f, 3f, -5f), new Vector3(10f, 8f, 30f)).AddComponent<WindArea>();
             wind.forceMin = new Vector3(10000f, 0, 0);
             wind.forceMax = new Vector3(12000f, 0, 0);
 
@@ -234,8 +236,12 @@ namespace Host
             particles.AddComponent<ParticleFade>();
             Obj("TimedDestroy").AddComponent<DestroyInTime>().m_life = 2f;
             Obj("ScorePopupAnim").AddComponent<PopupAnim>().m_speed = 2f;
-            Obj("ScorePopupDestroy", null, false).AddComponent<Animator>().gameObject.AddComponent<ScorePopupDestroy>();
-            Ui("PopUpPanel", canvas).AddComponent<PopUp>();
+            Obj("ScorePopupDestroy").AddComponent<Animator>().gameObject.AddComponent<ScorePopupDestroy>();
+            GameObject popUpGo = Ui("PopUpPanel", canvas);
+            popUpGo.transform.localPosition = new Vector3(200f, 300f, 0);
+            PopUp popUp = popUpGo.AddComponent<PopUp>();
+            Btn("PopUpOpenBtn", canvas, () => popUp.Open());
+            Btn("PopUpCloseBtn", canvas, () => popUp.Close());
             GameObject sound = Obj("AmbientSound");
             sound.AddComponent<AudioSource>();
             sound.AddComponent<CustomAudioSource>().data.audioClips = Clips("ambient", 1);

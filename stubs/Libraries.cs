@@ -77,9 +77,10 @@ public class EventDelegate
     }
 }
 
-/// <summary>The in-game log viewer: keeps the logged lines and shows them through GUILayout.</summary>
+/// <summary>The in-game log viewer: keeps the logged lines and shows the newest in its window through GUILayout.</summary>
 public class Reporter : MonoBehaviour
 {
+    const int WindowLines = 10;
     readonly List<string> lines = new List<string>();
 
     void Awake() { Debug.Logged += lines.Add; }
@@ -88,7 +89,7 @@ public class Reporter : MonoBehaviour
 
     public void OnGUIDraw()
     {
-        foreach (string line in lines) GUILayout.Label(line);
+        for (int i = System.Math.Max(0, lines.Count - WindowLines); i < lines.Count; i++) GUILayout.Label(lines[i]);
     }
 }
 

@@ -55,8 +55,10 @@ namespace Tests
         /// <summary>From the main menu: opens the level's panel, starts it and waits for the level scene.</summary>
         protected static void EnterLevel(int stage, int level)
         {
-            Run("tap PlayBtn", "tap PageStage" + stage + "Btn", "tap Stage" + stage + "LevelsBtn", "tap Level" + stage + "-" + level, "tap StartBtn", "wait 3");
-            Assert.Equal("level" + stage + "-" + level, Application.loadedLevelName);
+            Run("tap PlayBtn", "tap PageStage" + stage + "Btn", "tap Stage" + stage + "LevelsBtn", "tap Level" + stage + "-" + level, "tap StartBtn");
+            Assert.True(Until(() => Application.loadedLevelName == "level" + stage + "-" + level, 300));
+            // The level's scripts start and its balls appear.
+            Run("frames 2");
         }
 
         /// <summary>Runs frames until the condition holds; false if it never does within the limit.</summary>
