@@ -175,6 +175,7 @@ namespace Host
             Body("Crate", new Vector3(0, -2.5f, 5f));
             // Across the balls' flight from the platform to the cans.
             WindArea wind = Trigger("WindArea", new Vector3(-1f, 3f, -5f), new Vector3(10f, 8f, 30f)).AddComponent<WindArea>();
+            wind.particleSystems = new[] { Obj("WindParticles", wind.transform).AddComponent<ParticleSystem>() };
             wind.forceMin = new Vector3(10000f, 0, 0);
             wind.forceMax = new Vector3(12000f, 0, 0);
 

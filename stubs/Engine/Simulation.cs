@@ -270,9 +270,7 @@ namespace UnityEngine
 
             foreach (PendingInvoke inv in invokes.Where(i => Time.time >= i.due).OrderBy(i => i.due).ToList())
             {
-                if (!invokes.Remove(inv) || inv.owner.destroyed) continue;
-                MethodInfo m = FindMessage(inv.owner.GetType(), inv.method);
-                if (m != null) Send(inv.owner, inv.method);
+                if (invokes.Remove(inv)) Send(inv.owner, inv.method);
             }
 
             RunCoroutines(false);
@@ -280,7 +278,6 @@ namespace UnityEngine
             SendAll(LiveBehaviours(), "OnGUI", false);
             RunCoroutines(true);
             EndOfFrame();
-            Input.EndFrame();
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -460,8 +457,6 @@ namespace UnityEngine
             currentTouches = nextTouches;
             nextTouches = new Touch[0];
         }
-
-        internal static void EndFrame() { }
 
         internal static void Reset()
         {
