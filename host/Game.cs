@@ -45,18 +45,24 @@ namespace Host
             for (int i = 0; i < n && !Simulation.QuitRequested; i++) Simulation.Step();
         }
 
-        /// <summary>A click on the object: its pointer handlers, then its button's onClick.</summary>
+        /// <summary>A click on the object, as a press and a release of the mouse on it: its pointer handlers, then its button's onClick.</summary>
         public static void Tap(GameObject go)
         {
-            PointerEventData data = new PointerEventData { position = ScreenPoint(go) };
-            foreach (EventTrigger t in go.GetComponents<EventTrigger>())
+            Vector2 point = ScreenPoint(go);
+            PointerEventData data = new PointerEventData { position = point };
+            EventTrigger[] triggers = go.GetComponents<EventTrigger>();
+            Input.SetMouse(point, true);
+            Simulation.Step(() =>
             {
-                t.OnPointerDown(data);
-                t.OnPointerClick(data);
-            }
-            Button b = go.GetComponent<Button>();
-            if (b != null && b.enabled) b.onClick.Invoke();
-            Frames(1);
+                foreach (EventTrigger t in triggers) t.OnPointerDown(data);
+            });
+            Input.SetMouse(point, false);
+            Simulation.Step(() =>
+            {
+                foreach (EventTrigger t in triggers) t.OnPointerClick(data);
+                Button b = go.GetComponent<Button>();
+                if (b != null && b.enabled) b.onClick.Invoke();
+            });
         }
 
         /// <summary>Where the object shows on the screen: through the main camera for a world object, else the screen's centre.</summary>
@@ -74,23 +80,25 @@ namespace Host
             Vector2 start = ScreenPoint(go), last = start;
             EventTrigger[] triggers = go.GetComponents<EventTrigger>();
             PointerEventData data = new PointerEventData { position = start };
-            foreach (EventTrigger t in triggers) t.OnPointerDown(data);
             Input.SetMouse(start, true);
             Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = start });
-            Frames(1);
+            Simulation.Step(() =>
+            {
+                foreach (EventTrigger t in triggers) t.OnPointerDown(data);
+            });
             for (int i = 1; i <= moves + 1; i++)
             {
                 Vector2 p = new Vector2(start.x + dx * Math.Min(i, moves) / moves, start.y + dy * Math.Min(i, moves) / moves);
                 bool release = i == moves + 1;
                 Input.SetMouse(p, !release);
                 Input.SetTouches(new Touch { fingerId = 0, phase = release ? TouchPhase.Ended : TouchPhase.Moved, position = p, deltaPosition = p - last, deltaTime = Simulation.FrameStep });
-                if (!release)
+                last = p;
+                Simulation.Step(() =>
                 {
+                    if (release) return;
                     data.position = p;
                     foreach (EventTrigger t in triggers) t.OnDrag(data);
-                }
-                last = p;
-                Frames(1);
+                });
             }
         }
 

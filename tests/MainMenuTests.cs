@@ -50,6 +50,10 @@ namespace Tests
             Assert.Equal(UIPanelType.StageOneLevels, Page);
             Run("drag MainPanel 0 300");
             Assert.Equal(UIPanelType.StageOne, Page);
+            Assert.False(Shown("Stage1Levels"));
+            // The release of a tap shows the level list just opened.
+            Run("tap Stage1LevelsBtn");
+            Assert.True(Shown("Level1-1"));
         }
 
         [Fact]

@@ -241,13 +241,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: input, Starts due, FixedUpdates and physics, Update, Invokes, coroutines, tweens, GUI, end of frame.</summary>
-        public static void Step()
+        /// <summary>
+        /// One frame: input (with the host's pointer events, delivered after the input is read),
+        /// Starts due, FixedUpdates and physics, Update, Invokes, coroutines, tweens, GUI, end of frame.
+        /// </summary>
+        public static void Step(Action pointerEvents = null)
         {
             frameCount++;
             Time.BeginFrame();
             Input.BeginFrame();
             GuiLabels.Clear();
+            pointerEvents?.Invoke();
 
             foreach (Behaviour b in LiveBehaviours())
             {
