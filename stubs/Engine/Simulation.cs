@@ -242,8 +242,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: input (with the host's pointer events, delivered after the input is read),
-        /// Starts due, FixedUpdates and physics, Update, Invokes, coroutines, tweens, GUI, end of frame.
+        /// One frame: input, Starts due, FixedUpdates and physics, Update (the host's pointer events
+        /// first, as the engine's event system does), Invokes, coroutines, tweens, GUI, end of frame.
         /// </summary>
         public static void Step(Action pointerEvents = null)
         {
@@ -251,7 +251,6 @@ namespace UnityEngine
             Time.BeginFrame();
             Input.BeginFrame();
             GuiLabels.Clear();
-            pointerEvents?.Invoke();
 
             foreach (Behaviour b in LiveBehaviours())
             {
@@ -270,6 +269,7 @@ namespace UnityEngine
                 Time.inFixedUpdate = false;
             }
 
+            pointerEvents?.Invoke();
             SendAll(LiveBehaviours(), "Update", true);
 
             foreach (PendingInvoke inv in invokes.Where(i => Time.time >= i.due).OrderBy(i => i.due).ToList())
