@@ -635,11 +635,10 @@ namespace UnityEngine
             try { copy = CopyTree(source, null, map); }
             finally { Simulation.buildingAsset = wasAsset; }
             copy.name = source.name + "(Clone)";
-            List<GameObject> tree = new List<GameObject>();
-            copy.Collect(tree);
-            foreach (GameObject g in tree)
+            List<GameObject> sources = new List<GameObject>();
+            source.Collect(sources);
+            foreach (GameObject from in sources)
             {
-                GameObject from = (GameObject)Find(map, g);
                 for (int i = 1; i < from.components.Count; i++)
                 {
                     Component src = from.components[i], dst = (Component)map[src];
@@ -652,12 +651,6 @@ namespace UnityEngine
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             if (!Simulation.building) Simulation.WakeTree(copy);
             return original is GameObject ? copy : map[original];
-        }
-
-        static Object Find(Dictionary<Object, Object> map, Object copy)
-        {
-            foreach (KeyValuePair<Object, Object> kv in map) if (ReferenceEquals(kv.Value, copy)) return kv.Key;
-            return null;
         }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
