@@ -231,7 +231,6 @@ namespace UnityEngine
 
         public Collider collider { get { return hitCollider; } }
         public Vector3 point { get { return hitPoint; } }
-        public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
     }
 
     public struct ContactPoint
