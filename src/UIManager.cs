@@ -101,10 +101,10 @@ public class UIManager : MonoBehaviour
                 totalStars += stars;
             }
             // Fires once per stage: the flag is stored before the wait, so a later check skips it.
-            if (totalStars == 60 && PlayerData.Instance.GetEndlessUnLock(stage) == 0)
+            if (totalStars == 60 && PlayerData.Instance.GetEndlessUnLock(stage - 1) == 0)
             {
                 InformUIInstance.ShowInformUIMessage("恭喜您！第" + stage + "大关的无尽模式已解锁。", 5);
-                PlayerData.Instance.SetEndlessUnlock(stage, 1);
+                PlayerData.Instance.SetEndlessUnlock(stage - 1, 1);
                 // Spaces out notices when several stages unlock at once.
                 yield return new WaitForSeconds(2f);
             }

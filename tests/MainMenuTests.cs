@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -130,6 +132,25 @@ namespace Tests
             Assert.Contains("LevelScore: 777", Screen());
 
             // The notice shows once only.
+            Run("quit");
+            Restart();
+            GameHost.Start();
+            Assert.DoesNotContain("无尽模式已解锁", Screen());
+        }
+
+        [Fact]
+        public void AFullStageThreeShowsItsEndlessNoticeOnce()
+        {
+            SavedProgress(3, 41);
+            for (int l = 1; l <= 20; l++) PlayerData.Instance.SetCurrentStageAndLevelStars(3, l, 3);
+            StringWriter errors = new StringWriter();
+            TextWriter console = Console.Error;
+            Console.SetError(errors);
+            try { GameHost.Start(); }
+            finally { Console.SetError(console); }
+            Assert.DoesNotContain("Exception", errors.ToString());
+            Assert.Contains("TooltipText: 恭喜您！第3大关的无尽模式已解锁。", Screen());
+
             Run("quit");
             Restart();
             GameHost.Start();
