@@ -212,6 +212,9 @@ namespace Tests
             Assert.Empty(UnityEngine.AndroidJavaObject.Calls);
             Run("key Escape");
             Assert.Equal(new[] { "unityCallSdkQuit" }, UnityEngine.AndroidJavaObject.Calls);
+            // The SDK's quit ends the game: the host stops and the saved data is on file.
+            Assert.True(Simulation.QuitRequested);
+            Assert.Contains("\"PauseTime\"", File.ReadAllText(PrefsFile));
         }
     }
 }

@@ -228,7 +228,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The phone side of the 360 payment SDK: it answers by a message to the object holding
-        /// the SDK360 script. It never pays (onPayFailed), login fails, quit answers onExitGame.
+        /// the SDK360 script. It never pays (onPayFailed), login fails, quit answers onExitGame and
+        /// then closes the app.
         /// The notify address the game passes is never called.
         /// </summary>
         public void Call(string methodName, params object[] args)
@@ -244,6 +245,7 @@ namespace UnityEngine
             }
             GameObject sdk = Simulation.SceneObjects.FirstOrDefault(g => g.components.Any(c => c.GetType().Name == "SDK360"));
             if (sdk != null) Simulation.SendMessage(sdk, answer, "");
+            if (methodName == "unityCallSdkQuit") Application.Quit();
         }
 
         public void Dispose() { }

@@ -42,6 +42,7 @@ namespace UnityEngine
         /// <summary>Every clip played at a point, in order (null when a clip was missing).</summary>
         public static readonly List<AudioClip> PlayedClips = new List<AudioClip>();
         public static bool QuitRequested { get; internal set; }
+        static bool quitDone;
 
         /// <summary>The builder that creates the objects of the scene of that name.</summary>
         public static void RegisterScene(string name, Action<string> builder) { sceneBuilders[name] = builder; }
@@ -87,7 +88,7 @@ namespace UnityEngine
             PlayedClips.Clear();
             AndroidJavaObject.Calls.Clear();
             Physics.Reset();
-            QuitRequested = false;
+            QuitRequested = quitDone = false;
             pendingScene = null;
             frameCount = 0;
             fixedAccumulator = 0;
@@ -282,6 +283,7 @@ namespace UnityEngine
             SendAll(LiveBehaviours(), "OnGUI", false);
             RunCoroutines(true);
             EndOfFrame();
+            if (QuitRequested) Quit();
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -365,9 +367,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner.destroyed);
         }
 
-        /// <summary>Application quit: OnApplicationQuit to every script, then the prefs are saved.</summary>
+        /// <summary>Application quit, once: OnApplicationQuit to every script, then the prefs are saved.</summary>
         public static void Quit()
         {
+            if (quitDone) return;
+            quitDone = QuitRequested = true;
             foreach (Behaviour b in LiveBehaviours()) Send(b, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
@@ -519,6 +523,7 @@ namespace UnityEngine
             return op;
         }
 
+        /// <summary>The app ends at the end of this frame, as the host's quit command ends it.</summary>
         public static void Quit() { Simulation.QuitRequested = true; }
     }
 
