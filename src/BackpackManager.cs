@@ -70,7 +70,11 @@ public class BackpackManager : MonoBehaviour
             return;
         }
         backpackRootGO.SetActive(false);
-        MainUI.Instance.IsAllowDrag = true;
+        // The shop opened from the backpack keeps dragging off until it closes.
+        if (!UIManager.Instance.ShopManagerInstance.MaskObj.activeSelf)
+        {
+            MainUI.Instance.IsAllowDrag = true;
+        }
     }
 
     public void InitBackpack()

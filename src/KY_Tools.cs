@@ -438,7 +438,7 @@ public class ResultAccounts : MonoBehaviour
             return;
         }
 
-        if (PlayerData.Instance.UnlockStage == 3 && PlayerData.Instance.UnlockLevel == 20)
+        if (Game.Instance.CurrentMode != GameMode.Endless && PlayerData.Instance.CurrentSelectedStage == 3 && PlayerData.Instance.CurrentSelectedLevel == 20)
         {
             PayFunctionInstance.ShowInformUIMessage("持续更新，敬请期待", 3);
             return;

@@ -57,6 +57,8 @@ public class LButton : MonoBehaviour
     {
 
         startVec = Input.mousePosition;
+        // Each press starts as a tap, even after a drag released outside the button.
+        isMove = false;
 
     }
 
@@ -70,7 +72,7 @@ public class LButton : MonoBehaviour
 
             float distance = Vector3.Distance(laterVec, startVec);
 
-            // Once the drag has passed Range, it stays a drag until the next click.
+            // Once the drag has passed Range, it stays a drag until the next click or press.
             if (distance >= Range)
             {
 

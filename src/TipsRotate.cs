@@ -8,8 +8,7 @@ public class TipsRotate : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Rotates one degree per rendered frame regardless of speed, so the spin rate depends on
-        // frame rate.
-        transform.Rotate(Vector3.up * 1f);
+        // speed degrees per 1/60 s of real time, so the tip can spin while the game is paused.
+        transform.Rotate(Vector3.up * speed * 60f * Time.unscaledDeltaTime);
     }
 }

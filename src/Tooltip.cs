@@ -47,6 +47,10 @@ public class Tooltip : MonoBehaviour
         // this one.
         if(showMessageCoroutine != null) {
             StopCoroutine(showMessageCoroutine);
+            // A cancelled exit notice no longer allows exit.
+            if(MainUI.Instance) {
+                MainUI.Instance.IsAllowExit = false;
+            }
         }
         showMessageCoroutine = StartCoroutine(showMessageIEnumerator(showTime, new System.Action(()=>{
             infoHintPanel.SetActive(false);
@@ -59,10 +63,10 @@ public class Tooltip : MonoBehaviour
         float startTime = 0;
         Color temp = originalColor;
         while(startTime < showTime) {
-            startTime += 0.000828332f;
-            // Alpha drops by a growing amount each frame, so the fade speeds up and alpha goes
-            // below zero long before showTime is reached.
-            temp.a -= startTime / showTime;
+            startTime += Time.unscaledDeltaTime;
+            // Unscaled time, so a message fades and hides while the game is paused too; alpha
+            // falls evenly to zero at showTime.
+            temp.a -= Time.unscaledDeltaTime / showTime;
             this.infoHintImg.color = temp;
             this.infoText.color = temp;
             yield return 0;
@@ -71,8 +75,8 @@ public class Tooltip : MonoBehaviour
     }
 
     public void ShowExitUIMessage(string text) {
-        // Exit is allowed only during the 2-second notice; its callback resets the flag unless a
-        // later message cancels it.
+        // Exit is allowed only during the 2-second notice; its callback resets the flag, as does a
+        // later message that cancels it.
         MainUI.Instance.IsAllowExit = true;
         TooltipStr = text;
         infoHintPanel.SetActive(true);

@@ -67,6 +67,8 @@ public class UIManager : MonoBehaviour
     }
     void Update()
     {
+        // Progress hotkeys for testing in the editor only; a built game leaves saved progress alone.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.H))
         {
             Debug.LogError("HHHHHHHH");
@@ -86,6 +88,7 @@ public class UIManager : MonoBehaviour
                 PlayerData.Instance.SetCurrentStageAndLevelStars(2, i, 3);
             }
         }
+#endif
     }
 
     IEnumerator CheckEndlessIsUnLock()

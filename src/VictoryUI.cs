@@ -47,8 +47,9 @@ public class VictoryUI : MonoBehaviour, IVictoryUI
         if (showStars)
         {
             // This step runs per frame and ignores time. With switchStateTime 0.3 the factor is
-            // 0.0333, so an addScore of 1000 adds 33 each frame and takes about 30 frames.
-            totalScore += (int)(addScore * (0.01f/ switchStateTime));
+            // 0.0333, so an addScore of 1000 adds 33 each frame and takes about 30 frames; at
+            // least 1 is added, so a small score still counts up.
+            totalScore += Mathf.Max(1, (int)(addScore * (0.01f/ switchStateTime)));
             // Clamp so the counter never passes the target. Counting stops only once the sequence
             // has reached Finish.
             if (totalScore >= targetScore)

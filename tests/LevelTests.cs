@@ -240,6 +240,16 @@ namespace Tests
             Assert.Contains("SelectLevelText: 2", Screen());
             Run("tap StartBtn", "wait 1");
             Assert.Equal("level1-2", Application.loadedLevelName);
+
+            // With the last level unlocked, an earlier level still leads on to its next.
+            Restart();
+            SavedProgress(3, 20);
+            GameHost.Start();
+            EnterLevel(1, 1);
+            KnockRequiredCansDown();
+            Assert.True(Until(() => Shown("VictoryPanel")));
+            Run("wait 3", "tap VictoryNextBtn", "wait 1");
+            Assert.Contains("SelectLevelText: 2", Screen());
         }
     }
 }

@@ -202,9 +202,9 @@ namespace Tests
             GameHost.Start();
             Run("tap PlayBtn", "tap Stage1LevelsBtn", "tap Level1-1", "tap StartBtn");
             Assert.Contains("TooltipText: 体力不足", Screen());
-            Run("wait 30");
+            Run("wait 2.9");
             Assert.True(Shown("TooltipPanel"));
-            Run("wait 31");
+            Run("wait 0.2");
             Assert.False(Shown("TooltipPanel"));
 
             Run("tap LevelSelectCloseBtn", "wait 1", "key Escape", "key Escape");

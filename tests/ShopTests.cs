@@ -138,6 +138,11 @@ namespace Tests
             Assert.Equal(0, Data.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsThree));
             Assert.Contains("StaminaText: 40/50", Screen());
             Assert.Equal(BackpackGoodsType.PowerBall, Find("item0").GetComponent<BackpackItem>().GoodsType);
+
+            // The shop opened from the backpack keeps the pages from being dragged as the backpack slides away.
+            Run("tap BackpackShopBtn");
+            Assert.False(Until(() => MainUI.Instance.IsAllowDrag, 60));
+            Assert.True(Shown("PropTab"));
         }
 
         [Fact]
