@@ -570,6 +570,10 @@ public class Ball : DynamicObject
         if (m_IsPowerBallShow)
         {
             m_PowerTimer += Time.deltaTime;
+            if (m_PowerTimer > 0.9f)
+            {
+                GetComponent<Renderer>().enabled = true;
+            }
             if (m_PowerTimer > 1f)
             {
                 m_IsPowerBallShow = false;

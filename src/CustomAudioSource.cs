@@ -92,7 +92,7 @@ public class CustomAudioSourceData
 			{
 				tmp_clip = audioClips[index];
 			}
-			else
+			else if (audio)
 			{
 				tmp_clip = audio.clip;
 			}
@@ -130,9 +130,13 @@ public class CustomAudioSourceData
 				}
 				else if (playOnAwake || tmp_delay <= 0)
 				{
-					// Default mode plays only with playOnAwake or a non-positive random delay.
-					// Otherwise the clip is only assigned.
+					// Default mode plays at once with playOnAwake or a non-positive random delay,
+					// else after the delay.
 					Play();
+				}
+				else
+				{
+					audio.PlayDelayed(tmp_delay);
 				}
 			}
 		}

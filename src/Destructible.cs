@@ -86,6 +86,9 @@ public class Destructible : DynamicObject
 			s.GetComponent<Renderer>().enabled = true;
 
 			s.gameObject.SetActive(true);
+			// Reparented so the shards outlive this object when it is destroyed below, and are
+			// active in the hierarchy before their motion is set.
+			s_transform.parent = LevelSpawner.instance.GetComponent<Transform>();
 			s.GetComponent<Rigidbody>().isKinematic = false;
 
 			// Hard cast; a shard whose collider is not a MeshCollider throws here.
@@ -105,9 +108,6 @@ public class Destructible : DynamicObject
 
 			if (forceMultiplier != 0)
 				s.GetComponent<Rigidbody>().AddForceAtPosition(force * forceMultiplier, hit_point);
-
-			// Reparented so the shards outlive this object when it is destroyed below.
-			s_transform.parent = LevelSpawner.instance.GetComponent<Transform>();
 		}
 		// The bonus is added before AddScore, which pays out BaseScore and then zeroes it.
 		this.BaseScore += bonusScore;

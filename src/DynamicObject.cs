@@ -287,8 +287,7 @@ public class DynamicObject : MonoBehaviour
 
     private void PlayDestroySfx()
     {
-        // Throws if collisionAudio is null; Start only guards its own use.
-        if (collisionAudio.audioClips.Length > 0 && !PlayerData.Instance.IsMute)
+        if (collisionAudio != null && collisionAudio.audioClips.Length > 0 && !PlayerData.Instance.IsMute)
             collisionAudio.PlayClipAtPoint(MTran.position);
 
     }

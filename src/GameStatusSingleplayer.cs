@@ -144,10 +144,12 @@ public class GameStatusSingleplayer : MonoBehaviour
 				    cansNo ++;
 			}
 
-			// A ball registered after every can is cleared pops its score at once.
+			// A ball registered after every can is cleared pops its score at once and counts as
+			// remaining, as UnregisterObject takes it off again.
 			if (go.type == DynamicObjectType.Ball && cansNo <= 0)
 			{
 				Ball ball = (Ball)go;
+				remanentBalls++;
 				ball.PopupScore(1);
 			}
 		}

@@ -80,6 +80,7 @@ public class MusicManager : MonoBehaviour
 
 
     private AudioSource audioSource;
+    private static System.Random clipRandom = new System.Random();
 
     /// <summary>
     /// 背景音乐播放
@@ -131,10 +132,9 @@ public class MusicManager : MonoBehaviour
             return;
 
         AudioClip clip = null;
-        long time = System.DateTime.Now.Ticks;
-        // Seeds from the current ticks on every call, so calls within the same tick pick the same
-        // clip index.
-        System.Random rd = new System.Random((int)(time & 0xffffffffL) | (int)(time >> 32));
+        // One generator for every call, so calls within the same clock tick still pick their own
+        // clip.
+        System.Random rd = clipRandom;
         switch (type)
         {
             case AudioType.Win:

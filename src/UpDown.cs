@@ -19,7 +19,11 @@ public class UpDown : MonoBehaviour
             m_transform.position = posList[0].position;
         }
 
-        Move();
+        // A single point has nowhere to move to.
+        if (posList.Length > 1)
+        {
+            Move();
+        }
     }
 
     /// <summary>
@@ -33,8 +37,7 @@ public class UpDown : MonoBehaviour
             change = true;
         }
 
-        // Checked after the count == 0 test, so a single-point list sets change false and tries
-        // posList[-1] when Loop is true.
+        // Checked after the count == 0 test; Start moves only a list of two or more points.
         if(count == posList.Length - 1)
         {
             change = false;

@@ -55,6 +55,9 @@ namespace Tests
             Run("wait 0.5");
             Assert.Equal(1.5f, second.transform.localScale.x, 3);
             Assert.Equal(1f, Time.timeScale);
+            // The power ball shows again once its effect has run.
+            Run("wait 1");
+            Assert.True(first.GetComponent<Renderer>().enabled);
         }
 
         [Fact]

@@ -167,6 +167,8 @@ namespace UnityEngine
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
         public void Play() { isPlaying = clip != null; }
+        /// <summary>Sound is only held here, so a delayed play counts as playing at once.</summary>
+        public void PlayDelayed(float delay) { Play(); }
         public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
