@@ -60,8 +60,13 @@ public class Game : MonoBehaviour
 
 	void Awake()
 	{
-		// A Game placed in a scene overwrites any existing instance, so two Game objects can live
-		// side by side.
+		// A Game placed in a scene that is loaded again gives way to the kept one, with its
+		// cross-scene data.
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		instance = this;
 
         //设置画面帧率

@@ -125,6 +125,11 @@ public class LevelSelectManager : MonoBehaviour
 
     public void StarGame()
     {
+        // A start already under way (gotoGame has run) takes no more stamina.
+        if(clickFlag)
+        {
+            return;
+        }
         // Starting a level costs 5 stamina; nothing else happens when SubtractStamina reports
         // failure apart from the shortage prompt.
         if(PlayerData.Instance.SubtractStamina(5))
@@ -133,7 +138,7 @@ public class LevelSelectManager : MonoBehaviour
 
             PlayerData.Instance.CurrentSelectedStage = currentStage;
             PlayerData.Instance.CurrentSelectedLevel = currentLevel;
-            // gotoGame runs 0.5 seconds later, after the click sound.
+            // ButtonClickAudio runs gotoGame at once; the delay is not used.
             MusicManager.Instance.ButtonClickAudio(0, gotoGame, 0.5f);
         }
         else

@@ -676,25 +676,25 @@ public class PlayerData
         if (count >= goodsCount && goodsCount > 0)
         {
             // The count is lowered before the item's effect is applied. Stamina items add their
-            // fixed amount once per call, whatever goodsCount is. Two StaminaGoodsTwo used
-            // together give 5, and the total stays clamped by the stamina cap.
+            // fixed amount for each item used: two StaminaGoodsTwo used together give 10, and the
+            // total stays clamped by the stamina cap.
             SetBackpackGoodsTypeCount(type, count - goodsCount);         
             switch (type)
             {
                 case BackpackGoodsType.StaminaGoodsOne:
-				    AddStamina(1);
+				    AddStamina(1 * goodsCount);
                     break;
                 case BackpackGoodsType.StaminaGoodsTwo:
-				    AddStamina(5);
+				    AddStamina(5 * goodsCount);
                     break;
                 case BackpackGoodsType.StaminaGoodsThree:
-				    AddStamina(10);
+				    AddStamina(10 * goodsCount);
                     break;
                 case BackpackGoodsType.StaminaGoodsFour:
-				    AddStamina(20);
+				    AddStamina(20 * goodsCount);
                     break;
                 case BackpackGoodsType.StaminaGoodsFive:
-				    AddStamina(30);
+				    AddStamina(30 * goodsCount);
                     break; 
                 // Ball items only lose count here and carry no effect in this method.
                 case BackpackGoodsType.BigBall:

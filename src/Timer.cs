@@ -33,16 +33,24 @@ public class Timer : MonoBehaviour
         UIManager.Instance.HealthPanelInstance.Show();
     }
 
-    private void OnApplicationPause() {
-        SaveStartTime(); 
+    // Pausing saves the countdown; resuming counts the time away from it, as a start does.
+    private void OnApplicationPause(bool pause) {
+        if(pause) {
+            SaveStartTime();
+        }
+        else {
+            TimeCheck();
+        }
     }
 
     private void FixedUpdate() {
-        // At or above the limit the countdown is hidden and no time is tracked.
+        // At or above the limit the countdown is hidden and held at a full interval from now.
         if(PlayerData.Instance.Stamina >= PlayerData.Instance.StaminaUpLimit) {
             if(timerText.gameObject.activeSelf) {
                 timerText.gameObject.SetActive(false);
             }
+            startTime = DateTime.Now;
+            this.recordTime = this.RewardTimeLen;
             return;
         }
         else if(!timerText.gameObject.activeSelf) {
@@ -53,8 +61,8 @@ public class Timer : MonoBehaviour
         int tempTime;
         int deltaTime = calculateDeltaTime(startTime, CurrentTime);
         // recordTime holds the seconds remaining when the current startTime was set; once
-        // exceeded, one point is granted and the cycle restarts.
-        if(deltaTime > this.recordTime) {
+        // reached, one point is granted and the cycle restarts.
+        if(deltaTime >= this.recordTime) {
             this.recordTime = this.RewardTimeLen;
             addStamina();
             // 更新开始时间
@@ -122,13 +130,14 @@ public class Timer : MonoBehaviour
                 for(int i = deltaTime / this.RewardTimeLen; i > 0 && PlayerData.Instance.Stamina < PlayerData.Instance.StaminaUpLimit; i--) {
                     addStamina();
                 }
-                tempTime = deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen;
+                // What is left of the interval already under way.
+                tempTime = this.RewardTimeLen - (deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen);
                 tempTime = tempTime > 0 ? tempTime : this.RewardTimeLen;
                 countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
                 timerText.text = countDownStr;
             }
             else {
-                tempTime = deltaTime;
+                tempTime = this.RewardTimeLen - deltaTime;
                 countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
                 timerText.text = countDownStr;
             }
@@ -144,6 +153,8 @@ public class Timer : MonoBehaviour
         // Rebuilds recordTime in seconds from the displayed mm:ss so FixedUpdate continues the
         // same countdown.
         this.recordTime = Int32.Parse(temp[0]) * 60 + Int32.Parse(temp[1]);
+        // Saved, so a later check (a resume) counts only the time since this one.
+        SaveStartTime();
     }
 
     // 计算时间差，以秒为单位

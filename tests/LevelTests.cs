@@ -214,7 +214,8 @@ namespace Tests
             Run("wait 1.2", "tap PauseBtn", "wait 1.2", "tap MenuReplayBtn", "wait 1");
             Assert.True(Shown("LevelSelect"));
             Assert.Contains("SelectLevelText: 1", Screen());
-            Run("tap StartBtn", "wait 1");
+            // A second tap while the screen fades costs nothing.
+            Run("tap StartBtn", "tap StartBtn", "wait 1");
             Assert.Equal("level1-1", Application.loadedLevelName);
             Assert.Equal(40, PlayerData.Instance.Stamina);
 

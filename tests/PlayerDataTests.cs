@@ -43,17 +43,23 @@ namespace Tests
             Assert.Equal(20, Data.Stamina);
             Assert.Equal(1, Data.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsThree));
 
+            // Two used at once give twice the amount.
+            Data.AddBackpackGoods(BackpackGoodsType.StaminaGoodsTwo, 2);
+            Data.UseBackpackGoods(BackpackGoodsType.StaminaGoodsTwo, 2);
+            Assert.Equal(30, Data.Stamina);
+            Assert.Equal(0, Data.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsTwo));
+
             // More than held, or nothing: refused.
             Data.UseBackpackGoods(BackpackGoodsType.StaminaGoodsThree, 2);
             Data.UseBackpackGoods(BackpackGoodsType.StaminaGoodsThree, 0);
-            Assert.Equal(20, Data.Stamina);
+            Assert.Equal(30, Data.Stamina);
             Assert.Equal(1, Data.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsThree));
 
             // A ball item only loses its count.
             Data.AddBackpackGoods(BackpackGoodsType.BonusBall);
             Data.UseBackpackGoods(BackpackGoodsType.BonusBall, 1);
             Assert.Equal(0, Data.GetBackpackGoodsTypeCount(BackpackGoodsType.BonusBall));
-            Assert.Equal(20, Data.Stamina);
+            Assert.Equal(30, Data.Stamina);
         }
 
         [Fact]

@@ -186,28 +186,52 @@ namespace Tests
             Assert.Equal(25, Data.Stamina);
         }
 
+        /// <summary>A saved time so many seconds ago, taken early in a second: the saved text keeps whole seconds, so the timer then counts exactly that many.</summary>
+        static string SavedSecondsAgo(int seconds)
+        {
+            while (DateTime.Now.Millisecond > 200) System.Threading.Thread.Sleep(5);
+            return DateTime.Now.AddSeconds(-seconds).ToString();
+        }
+
         [Fact]
         public void StaminaComesBackOneAMinuteTimeAwayIncluded()
         {
             SavedProgress(1, 1);
             Data.Stamina = 40;
-            PlayerPrefs.SetString("startTime", DateTime.Now.AddSeconds(-185).ToString());
+            PlayerPrefs.SetString("startTime", SavedSecondsAgo(185));
             PlayerPrefs.SetInt("PauseTime", 60);
             PlayerPrefs.Save();
             GameHost.Start();
-            // 185 s away with 60 s left on the countdown: the first point, then two full minutes.
+            // 185 s away with 60 s left on the countdown: the first point, then two full minutes,
+            // and 5 s into the next, 55 s left.
             Assert.Equal(43, Data.Stamina);
-            Assert.Contains("TimerText: 00:05", Screen());
+            Assert.Contains("TimerText: 00:55", Screen());
 
+            // The point comes as the countdown reaches zero.
             Timer timer = Find("Timer").GetComponent<Timer>();
-            typeof(Timer).GetField("startTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(timer, DateTime.Now.AddSeconds(-6));
+            System.Reflection.FieldInfo startTime = typeof(Timer).GetField("startTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            startTime.SetValue(timer, DateTime.Now.AddSeconds(-55));
             Run("frames 2");
             Assert.Equal(44, Data.Stamina);
             Assert.Contains("StaminaText: 44/50", Screen());
 
+            // Paused with 60 s left and back 70 s later: a point, and 50 s left.
+            Run("frames 5");
+            Simulation.SendMessage(timer.gameObject, "OnApplicationPause", true);
+            PlayerPrefs.SetString("startTime", SavedSecondsAgo(70));
+            Simulation.SendMessage(timer.gameObject, "OnApplicationPause", false);
+            Assert.Equal(45, Data.Stamina);
+            Assert.Contains("TimerText: 00:50", Screen());
+
             Data.Stamina = 50;
             Run("frames 2");
             Assert.False(Shown("TimerText"));
+            // Time spent at full stamina earns nothing once stamina is spent.
+            startTime.SetValue(timer, DateTime.Now.AddSeconds(-120));
+            Run("frames 2");
+            Data.Stamina = 45;
+            Run("frames 2");
+            Assert.Equal(45, Data.Stamina);
         }
     }
 }
