@@ -78,11 +78,8 @@ public class Timer : MonoBehaviour
             timerText.text = countDownStr;
         }
         else {
+            // Here deltaTime is below recordTime, so some time is always left.
             tempTime = this.recordTime - deltaTime;
-            if(tempTime <= 0) {
-                this.recordTime += this.RewardTimeLen;
-            }
-            tempTime = tempTime > 0 ? tempTime : this.RewardTimeLen;
             countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
             timerText.text = countDownStr;
         }
