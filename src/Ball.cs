@@ -127,7 +127,7 @@ public class Ball : DynamicObject
         // (powerShotMargin * 45) scales with physical screen size; for a 1920x1080 screen at 96
         // dpi the diagonal is about 2203 px, giving about 22.9 in, a margin of about 2.87 and a
         // threshold of about 129 inches per second.
-        powerShotMargin = Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / dpi / 8f;
+        powerShotMargin = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / dpi / 8f;
     }
 
     protected override void Start()
@@ -181,36 +181,36 @@ public class Ball : DynamicObject
         {
             return;
         }
-        double num = 0.0;
+        double elapsed = 0.0;
         double prevLength = 0.0;
-        bool flag = false;
+        bool isPowershot = false;
         if (powershotOldMethod)
         {
-            for (int num2 = throwingCurve.Count - 1; num2 > 0; num2--)
+            for (int i = throwingCurve.Count - 1; i > 0; i--)
             {
-                Point point = throwingCurve[num2 - 1];
-                Point point2 = throwingCurve[num2];
-                prevLength += Vector3.Distance(point.pos, point2.pos);
-                num += point2.time - point.time;
+                Point previous = throwingCurve[i - 1];
+                Point current = throwingCurve[i];
+                prevLength += Vector3.Distance(previous.pos, current.pos);
+                elapsed += current.time - previous.time;
                 // Speed is cumulative length over cumulative time, so it measures the tail of the
-                // swipe, not its whole length; equal timestamps make num zero and the result
+                // swipe, not its whole length; equal timestamps make elapsed zero and the result
                 // infinite or NaN.
-                touchSpeed = (float)(prevLength / num / (double)dpi);
+                touchSpeed = (float)(prevLength / elapsed / dpi);
                 // A bought power ball forces the power shot once and is consumed here, but only
                 // when the loop runs at least one step.
                 if (ResultAccounts.instanse.PayFunctionInstance.isPowerBall)
                 {
-                    flag = true;
+                    isPowershot = true;
                     ResultAccounts.instanse.PayFunctionInstance.isPowerBall = false;
                     break;
                 }
                 if (touchSpeed >= powerShotMargin * 45f)
                 {
-                    flag = true;
+                    isPowershot = true;
                     break;
                 }
                 // Only about the last 0.1 s of the swipe is considered.
-                if (num >= 0.10000000149011612)
+                if (elapsed >= 0.1f)
                 {
                     break;
                 }
@@ -218,28 +218,28 @@ public class Ball : DynamicObject
         }
         else
         {
-            int num3 = 0;
-            for (int num4 = throwingCurve.Count - 1; num4 > 0; num4--)
+            int samples = 0;
+            for (int i = throwingCurve.Count - 1; i > 0; i--)
             {
-                Point point3 = throwingCurve[num4];
-                prevLength += point3.deltaPosition;
-                num += point3.deltaTime;
-                touchSpeed = (float)(prevLength / num / (double)dpi);
+                Point current = throwingCurve[i];
+                prevLength += current.deltaPosition;
+                elapsed += current.deltaTime;
+                touchSpeed = (float)(prevLength / elapsed / dpi);
                 Debug.Log("touchSpeed2=" + touchSpeed);
                 if (touchSpeed >= powerShotMargin * 45f)
                 {
-                    flag = true;
+                    isPowershot = true;
                     break;
                 }
-                num3++;
+                samples++;
                 // At least two samples are always taken before the 0.1 s window may end the loop.
-                if (num3 > 1 && num >= 0.10000000149011612)
+                if (samples > 1 && elapsed >= 0.1f)
                 {
                     break;
                 }
             }
         }
-        if (flag)
+        if (isPowershot)
         {
             ShowPowershotFX(true);
         }
@@ -247,7 +247,7 @@ public class Ball : DynamicObject
 
     private void DelayedPopupScore()
     {
-        if ((bool)scorePopup)
+        if (scorePopup)
         {
             scorePopupPivot.position = MTran.position + new Vector3(0f, 0.2f + UnityEngine.Random.Range(-0.08f, 0.08f), 0f);
             scorePopup.SetActive(true);
@@ -266,8 +266,8 @@ public class Ball : DynamicObject
         // stays true.
         if (!firstHit && MTran.position.z > -10f)
         {
-            bool flag = collision.collider.CompareTag("obstacle");
-            bool flag2 = collision.collider.CompareTag("plate");
+            bool isObstacle = collision.collider.CompareTag("obstacle");
+            bool isPlate = collision.collider.CompareTag("plate");
             // The power and bonus effects are spawned once for the ball's lifetime, unlike
             // firstHit which is per contact sequence.
             if (!isFirstHitAnytime)
@@ -283,17 +283,17 @@ public class Ball : DynamicObject
                     UnityEngine.Object.Instantiate(LevelSpawner.instance.BonusBallEffect, MTran.position + new Vector3(0f, 0f, -0.5f), Quaternion.Euler(new Vector3(90f, 180f, 0f)));
                 }
             }
-            DynamicObject component = collision.gameObject.GetComponent<DynamicObject>();
-            if ((bool)component)
+            DynamicObject hitObject = collision.gameObject.GetComponent<DynamicObject>();
+            if (hitObject)
             {
                 firstHit = true;
-                if (!PlayerData.Instance.IsMute && component.type != 0)
+                if (!PlayerData.Instance.IsMute && hitObject.type != DynamicObjectType.Can)
                 {
                     MusicManager.Instance.PlayClip(AudioType.BallHit, MRigidbody.position);
                 }
                 // Bonus 200 points only when a power shot hits a dynamic object that is neither
                 // tagged obstacle nor plate.
-                if ((powershot && !flag2) && !flag)
+                if ((powershot && !isPlate) && !isObstacle)
                 {
                     GameStatusSingleplayer.instance.AddScore(200);
                     UnityEngine.Debug.LogError("力量球特效。。。");
@@ -351,7 +351,7 @@ public class Ball : DynamicObject
     /// </summary>
     public void PopupScore(float delay)
     {
-        if (Game.Instance.CurrentMode == GameMode.Normal && !thrown && (bool)scorePopup && (bool)GameStatusSingleplayer.instance && (bool)LevelSpawner.instance && !GetComponent<Rigidbody>().isKinematic)
+        if (Game.Instance.CurrentMode == GameMode.Normal && !thrown && scorePopup && GameStatusSingleplayer.instance && LevelSpawner.instance && !GetComponent<Rigidbody>().isKinematic)
         {
             blocked = true;
             MRigidbody.drag = 10f;
@@ -360,24 +360,23 @@ public class Ball : DynamicObject
             position.y = 0f;
             scorePopup = LevelSpawner.instance.SpawnObject(LevelSpawner.instance.AddScoreEffectForBall, position, Quaternion.identity);
             scorePopup.SetActive(false);
-            GameObject gameObject = new GameObject("score_popup_pivot");
-            scorePopupPivot = gameObject.transform;
+            scorePopupPivot = new GameObject("score_popup_pivot").transform;
             scorePopupPivot.parent = GameStatusSingleplayer.instance.ParentTranByBallsGetScore;
             // The pivot starts 5 to 20 units below the ball so the popup stays out of view until
             // DelayedPopupScore moves it up and activates it.
             scorePopupPivot.position = MTran.position + new Vector3(0f, UnityEngine.Random.Range(-20, -5), 0f);
             scorePopupPivot.rotation = Quaternion.identity;
             scorePopup.transform.parent = scorePopupPivot;
-            TextMesh component = scorePopup.GetComponent<TextMesh>();
-            if ((bool)component)
+            TextMesh popupText = scorePopup.GetComponent<TextMesh>();
+            if (popupText)
             {
                 if (BaseScore > 0)
                 {
-                    component.text = "+" + BaseScore;
+                    popupText.text = "+" + BaseScore;
                 }
                 else
                 {
-                    component.text = BaseScore.ToString();
+                    popupText.text = BaseScore.ToString();
                 }
             }
             Invoke("DelayedPopupScore", delay);
@@ -391,10 +390,8 @@ public class Ball : DynamicObject
     private void PowerBall()
     {
         powershotFadeTimer = powershotFadeTime;
-        Rigidbody mRigidbody = MRigidbody;
-        mRigidbody.velocity *= 1.2f;
-        Rigidbody mRigidbody2 = MRigidbody;
-        mRigidbody2.mass *= 5f;
+        MRigidbody.velocity *= 1.2f;
+        MRigidbody.mass *= 5f;
     }
 
     /// <summary>
@@ -474,11 +471,11 @@ public class Ball : DynamicObject
         if (throwingCurve.Count > 2)
         {
             angularVelocity = Vector3.zero;
-            int index = Mathf.RoundToInt((float)throwingCurve.Count * 0.7f);
-            Vector2 vector = throwingCurve[throwingCurve.Count - 1].pos - throwingCurve[index].pos;
-            vector = Vector2.Scale(vector, new Vector2(1f / (float)Screen.width, 1f / (float)Screen.height));
-            angularVelocity.y = (0f - vector.x) * 28f;
-            angularVelocity.x = (0f - vector.y) * 50f;
+            int index = Mathf.RoundToInt(throwingCurve.Count * 0.7f);
+            Vector2 swipe = throwingCurve[throwingCurve.Count - 1].pos - throwingCurve[index].pos;
+            swipe = Vector2.Scale(swipe, new Vector2(1f / Screen.width, 1f / Screen.height));
+            angularVelocity.y = -swipe.x * 28f;
+            angularVelocity.x = -swipe.y * 50f;
         }
         MRigidbody.angularDrag = angularDrag;
         MRigidbody.maxAngularVelocity = 14f;
@@ -488,10 +485,10 @@ public class Ball : DynamicObject
         if (ResultAccounts.instanse.PayFunctionInstance.isBigBall)
         {
             Time.timeScale = 0.2f;
-            Tweener t = MTran.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.25f);
-            t.SetUpdate(true);
-            t.SetEase(Ease.Linear);
-            t.OnComplete((TweenCallback)delegate
+            Tweener grow = MTran.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.25f);
+            grow.SetUpdate(true);
+            grow.SetEase(Ease.Linear);
+            grow.OnComplete(delegate
             {
                 Time.timeScale = 1f;
             });
@@ -515,40 +512,40 @@ public class Ball : DynamicObject
             MTran.parent = LevelSpawner.instance.transform;
         }
         CheckPowershot();
-        float num = 80f;
-        Vector3 vector = Vector3.zero;
-        Vector3 vector2 = target - MTran.position;
+        float maxSpeed = 80f;
+        Vector3 velocity = Vector3.zero;
+        Vector3 offset = target - MTran.position;
         // Half the distance to the target sets the flight range used below.
-        vector2 *= 0.5f;
-        float num2 = (float)Math.PI / 4f;
-        float num3 = Mathf.Max(0.05f, 1.8f * timer);
-        float y = UnityEngine.Physics.gravity.y;
-        float magnitude = vector2.magnitude;
-        vector.z = magnitude / (num3 * Mathf.Cos(num2));
-        vector.x = vector.z;
+        offset *= 0.5f;
+        float angle = (float)Math.PI / 4f;
+        float flightTime = Mathf.Max(0.05f, 1.8f * timer);
+        float gravity = UnityEngine.Physics.gravity.y;
+        float magnitude = offset.magnitude;
+        velocity.z = magnitude / (flightTime * Mathf.Cos(angle));
+        velocity.x = velocity.z;
         // Vertical speed solves dy = vy*t + g*t*t/2 for the given flight time, so the ball reaches
         // the target height despite gravity.
-        vector.y = (0f - (0f - vector2.y * 1f + y * num3 * num3 * 0.5f)) / (num3 * Mathf.Sin(num2));
-        vector2.y = 0f;
-        vector2.Normalize();
-        vector.x *= vector2.x;
-        vector.z *= vector2.z;
+        velocity.y = (offset.y - gravity * flightTime * flightTime * 0.5f) / (flightTime * Mathf.Sin(angle));
+        offset.y = 0f;
+        offset.Normalize();
+        velocity.x *= offset.x;
+        velocity.z *= offset.z;
         // Speed is capped at 80 by scaling the whole vector, keeping its direction.
-        if (vector.magnitude > num)
+        if (velocity.magnitude > maxSpeed)
         {
-            float num4 = vector.magnitude / num;
-            vector /= num4;
+            velocity /= velocity.magnitude / maxSpeed;
         }
         if (throwFail)
         {
             // A held-too-long throw leaves at 40 percent speed.
-            vector *= 0.4f;
-            MRigidbody.velocity = vector;
+            velocity *= 0.4f;
+            MRigidbody.velocity = velocity;
         }
         else
         {
-            MRigidbody.velocity = vector;
+            MRigidbody.velocity = velocity;
         }
+
         if (powershot)
         {
             PowerBall();
@@ -592,37 +589,37 @@ public class Ball : DynamicObject
         }
         // A new grab is only possible when not blocked, not held and the hold timer is back at
         // zero.
-        if (!blocked && timer <= 1.1754944E-38f && !grabbed && (bool)Camera.main)
+        if (!blocked && timer <= 1.1754944E-38f && !grabbed && Camera.main)
         {
-            bool flag = false;
+            bool touched = false;
             Touch[] touches = Input.touches;
             foreach (Touch touch in touches)
             {
                 if ((touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved) && !fingers.Contains(touch.fingerId) && GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(touch.position), out rayhit, 1000f))
                 {
-                    flag = true;
+                    touched = true;
                     touchPosition = touch.position;
                     fingerId = touch.fingerId;
                     fingers.Add(touch.fingerId);
                     break;
                 }
             }
-            if (flag)
+            if (touched)
             {
                 grabbed = true;
                 throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, 0f, 0f));
-                float num = MTran.position.y - rollMargin;
-                if ((bool)GameStatusSingleplayer.instance.StartPlatform)
+                float height = MTran.position.y - rollMargin;
+                if (GameStatusSingleplayer.instance.StartPlatform)
                 {
                     Transform startPlatform = GameStatusSingleplayer.instance.StartPlatform;
                     Plane plane = new Plane(startPlatform.up, startPlatform.position);
-                    num = plane.GetDistanceToPoint(MTran.position);
+                    height = plane.GetDistanceToPoint(MTran.position);
                     // The height above the start platform is corrected by a fixed offset plus
                     // rollMargin; the ball only lifts off and follows the finger when clearly
                     // above the platform, otherwise it rolls.
-                    num -= 0.5052238f + rollMargin;
+                    height -= 0.5052238f + rollMargin;
                 }
-                if (num > 0f)
+                if (height > 0f)
                 {
                     MRigidbody.isKinematic = true;
                     if (!PlayerData.Instance.IsMute)
@@ -638,28 +635,28 @@ public class Ball : DynamicObject
                 prevTime = 0.0;
             }
         }
-        bool flag2 = false;
-        bool flag3 = false;
-        float num2 = 0f;
+        bool fingerDown = false;
+        bool released = false;
+        float moveDistance = 0f;
         float deltaTime = 0f;
         if (fingerId > -1)
         {
             Touch[] touches = Input.touches;
-            foreach (Touch touch2 in touches)
+            foreach (Touch touch in touches)
             {
-                if (touch2.fingerId == fingerId)
+                if (touch.fingerId == fingerId)
                 {
-                    flag2 = true;
-                    touchPosition = touch2.position;
-                    num2 = touch2.deltaPosition.magnitude;
-                    deltaTime = touch2.deltaTime;
-                    if (touch2.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Canceled)
+                    fingerDown = true;
+                    touchPosition = touch.position;
+                    moveDistance = touch.deltaPosition.magnitude;
+                    deltaTime = touch.deltaTime;
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                     {
-                        flag3 = true;
+                        released = true;
                     }
                     // Moves under one pixel count as stationary; three such frames in a row
                     // release the ball as a Stop throw.
-                    if (touch2.phase == TouchPhase.Stationary || num2 < 1f)
+                    if (touch.phase == TouchPhase.Stationary || moveDistance < 1f)
                     {
                         stationaryFrame++;
                     }
@@ -671,28 +668,28 @@ public class Ball : DynamicObject
                 }
             }
         }
-        if (!blocked && flag2 && grabbed)
+        if (!blocked && fingerDown && grabbed)
         {
-            Vector3 vector = touchPosition;
-            float num3 = (touchPosition.y - start_y) / (float)Screen.height;
+            Vector3 screenPoint = touchPosition;
+            float swipeHeight = (touchPosition.y - start_y) / Screen.height;
             // This depth is overwritten below before use, so the ball follows the finger at the
             // grab depth.
-            vector.z = start_z + (num3 + timer) * 7f;
-            throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, num2, deltaTime));
+            screenPoint.z = start_z + (swipeHeight + timer) * 7f;
+            throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, moveDistance, deltaTime));
             shootPlane.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(touchPosition), out rayhit, 1000f);
             target = rayhit.point;
-            vector.z = start_z;
-            Vector3 vector2 = Camera.main.ScreenToWorldPoint(vector);
-            Vector3 vector3 = target - grab_point;
-            float num4 = vector2.y - rollMargin;
-            if ((bool)GameStatusSingleplayer.instance.StartPlatform)
+            screenPoint.z = start_z;
+            Vector3 fingerPoint = Camera.main.ScreenToWorldPoint(screenPoint);
+            Vector3 aim = target - grab_point;
+            float height = fingerPoint.y - rollMargin;
+            if (GameStatusSingleplayer.instance.StartPlatform)
             {
-                Transform startPlatform2 = GameStatusSingleplayer.instance.StartPlatform;
-                Plane plane2 = new Plane(startPlatform2.up, startPlatform2.position);
-                num4 = plane2.GetDistanceToPoint(vector2);
-                num4 -= 0.5052238f + rollMargin;
+                Transform startPlatform = GameStatusSingleplayer.instance.StartPlatform;
+                Plane plane = new Plane(startPlatform.up, startPlatform.position);
+                height = plane.GetDistanceToPoint(fingerPoint);
+                height -= 0.5052238f + rollMargin;
             }
-            if (num4 > 0f && !MRigidbody.isKinematic && !blocked)
+            if (height > 0f && !MRigidbody.isKinematic && !blocked)
             {
                 MRigidbody.isKinematic = true;
                 timer = 0f;
@@ -703,9 +700,8 @@ public class Ball : DynamicObject
                 }
                 // Once lifted, the ball ignores nearby Barrier and Default colliders within 5
                 // units so they cannot block the drag; the ignore is never undone here.
-                Collider[] array = UnityEngine.Physics.OverlapSphere(MRigidbody.position, 5f, (1 << LayerMask.NameToLayer("Barrier")) | (1 << LayerMask.NameToLayer("Default")));
-                Collider[] array2 = array;
-                foreach (Collider other in array2)
+                Collider[] nearby = UnityEngine.Physics.OverlapSphere(MRigidbody.position, 5f, (1 << LayerMask.NameToLayer("Barrier")) | (1 << LayerMask.NameToLayer("Default")));
+                foreach (Collider other in nearby)
                 {
                     UnityEngine.Physics.IgnoreCollision(GetComponent<Collider>(), other);
                 }
@@ -713,25 +709,25 @@ public class Ball : DynamicObject
             }
             if (MRigidbody.isKinematic)
             {
-                vector2.x = Mathf.Lerp(vector2.x, grab_point.x, 0.5f);
+                fingerPoint.x = Mathf.Lerp(fingerPoint.x, grab_point.x, 0.5f);
                 // Lerp with 1 keeps the grab point z, so swiping up moves the ball forward only
                 // through the target-direction offset below.
-                vector2.z = Mathf.Lerp(vector2.z, grab_point.z, 1f);
-                vector2 += Vector3.Normalize(vector3) * num3 * 10f;
-                vector2.y += timer * (1f - num3) * 2f;
-                MTran.position = Vector3.Slerp(MTran.position, vector2, delayFingerPos);
+                fingerPoint.z = Mathf.Lerp(fingerPoint.z, grab_point.z, 1f);
+                fingerPoint += Vector3.Normalize(aim) * swipeHeight * 10f;
+                fingerPoint.y += timer * (1f - swipeHeight) * 2f;
+                MTran.position = Vector3.Slerp(MTran.position, fingerPoint, delayFingerPos);
             }
             else
             {
                 // While still on the platform the ball only slides sideways toward the finger.
-                Vector3 velocity = (vector2 - MTran.position) * 6f;
+                Vector3 velocity = (fingerPoint - MTran.position) * 6f;
                 velocity.y = 0f;
                 velocity.z = 0f;
                 MRigidbody.velocity = velocity;
             }
             if (MRigidbody.isKinematic && timer > 0.1f)
             {
-                if ((num2 <= 1.1754944E-38f && !flag2) || stationaryFrame >= 3)
+                if ((moveDistance <= 1.1754944E-38f && !fingerDown) || stationaryFrame >= 3)
                 {
                     throwType = ThrowType.Stop;
                     Throw();
@@ -745,7 +741,7 @@ public class Ball : DynamicObject
             switchBallDistance += Vector3.Distance(MRigidbody.position, previousPosition);
             previousPosition = MRigidbody.position;
         }
-        if (flag3)
+        if (released)
         {
             if (!blocked && grabbed)
             {
@@ -794,17 +790,17 @@ public class Ball : DynamicObject
             if (!Main.instance.IsPause && powershotFadeTimer > 0f)
             {
                 float t = powershotFadeTimer / powershotFadeTime;
-                float num5 = powershotFadeAnim.Evaluate(1f - t);
-                if ((bool)fxFlare)
+                float fade = powershotFadeAnim.Evaluate(1f - t);
+                if (fxFlare)
                 {
-                    fxFlare.GetComponent<Renderer>().material.color = Color.white * num5;
-                    fxFlare.GetComponent<Renderer>().material.SetColor("_TintColor", Color.white * num5);
+                    fxFlare.GetComponent<Renderer>().material.color = Color.white * fade;
+                    fxFlare.GetComponent<Renderer>().material.SetColor("_TintColor", Color.white * fade);
                 }
                 powershotFadeTimer -= GameStatusSingleplayer.realtimeDelta;
             }
             // Updated every frame so the Down test always compares with the previous frame.
             prev_point = touchPosition;
-            if (flag3)
+            if (released)
             {
                 // The finger is released only after this frame's processing so a release in the
                 // same frame still throws.
@@ -854,33 +850,33 @@ public class Ball : DynamicObject
             timer += GameStatusSingleplayer.realtimeDelta;
             switchBallTimer += GameStatusSingleplayer.realtimeDelta;
         }
-        if (!blocked && timer <= 1.1754944E-38f && !grabbed && (bool)Camera.main)
+        if (!blocked && timer <= 1.1754944E-38f && !grabbed && Camera.main)
         {
-            bool flag = false;
+            bool touched = false;
             if (Input.GetMouseButtonDown(0))
             {
                 Ray ray = Camera.main.ScreenPointToRay(touchPosition);
                 if (!fingers.Contains(0) && GetComponent<Collider>().Raycast(ray, out rayhit, 100f))
                 {
-                    flag = true;
+                    touched = true;
                     touchPosition = Input.mousePosition;
                     fingerId = 2;
                     fingers.Add(fingerId);
                 }
             }
-            if (flag)
+            if (touched)
             {
                 grabbed = true;
                 throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, 0f, 0f));
-                float num = MTran.position.y - rollMargin;
-                if ((bool)GameStatusSingleplayer.instance.StartPlatform)
+                float height = MTran.position.y - rollMargin;
+                if (GameStatusSingleplayer.instance.StartPlatform)
                 {
                     Transform startPlatform = GameStatusSingleplayer.instance.StartPlatform;
                     Plane plane = new Plane(startPlatform.up, startPlatform.position);
-                    num = plane.GetDistanceToPoint(MTran.position);
-                    num -= 0.5052238f + rollMargin;
+                    height = plane.GetDistanceToPoint(MTran.position);
+                    height -= 0.5052238f + rollMargin;
                 }
-                if (num > 0f)
+                if (height > 0f)
                 {
                     MRigidbody.isKinematic = true;
                     if (!PlayerData.Instance.IsMute)
@@ -896,45 +892,45 @@ public class Ball : DynamicObject
                 prevTime = 0.0;
             }
         }
-        bool flag2 = false;
-        bool flag3 = false;
-        float prevLength = 0f;
+        bool fingerDown = false;
+        bool released = false;
+        float moveDistance = 0f;
         float deltaTime = 0f;
         if (fingerId > -1)
         {
             if (fingerId == 2)
             {
-                flag2 = true;
+                fingerDown = true;
                 touchPosition = Input.mousePosition;
                 // This is the mouse position's distance from the screen origin, not a per-frame
                 // movement, so it is never zero while held at a point away from the origin.
-                prevLength = Input.mousePosition.magnitude;
+                moveDistance = Input.mousePosition.magnitude;
                 if (Input.GetMouseButtonUp(0))
                 {
-                    flag3 = true;
+                    released = true;
                 }
             }
         }
-        if (!blocked && flag2 && grabbed)
+        if (!blocked && fingerDown && grabbed)
         {
-            Vector3 vector = touchPosition;
-            float num2 = (touchPosition.y - start_y) / (float)Screen.height;
-            vector.z = start_z + (num2 + timer) * 7f;
-            throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, prevLength, deltaTime));
+            Vector3 screenPoint = touchPosition;
+            float swipeHeight = (touchPosition.y - start_y) / Screen.height;
+            screenPoint.z = start_z + (swipeHeight + timer) * 7f;
+            throwingCurve.Add(new Point(touchPosition, Time.realtimeSinceStartup, moveDistance, deltaTime));
             shootPlane.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(touchPosition), out rayhit, 1000f);
             target = rayhit.point;
-            vector.z = start_z;
-            Vector3 vector2 = Camera.main.ScreenToWorldPoint(vector);
-            Vector3 vector3 = target - grab_point;
-            float num3 = vector2.y - rollMargin;
-            if ((bool)GameStatusSingleplayer.instance.StartPlatform)
+            screenPoint.z = start_z;
+            Vector3 fingerPoint = Camera.main.ScreenToWorldPoint(screenPoint);
+            Vector3 aim = target - grab_point;
+            float height = fingerPoint.y - rollMargin;
+            if (GameStatusSingleplayer.instance.StartPlatform)
             {
-                Transform startPlatform2 = GameStatusSingleplayer.instance.StartPlatform;
-                Plane plane2 = new Plane(startPlatform2.up, startPlatform2.position);
-                num3 = plane2.GetDistanceToPoint(vector2);
-                num3 -= 0.5052238f + rollMargin;
+                Transform startPlatform = GameStatusSingleplayer.instance.StartPlatform;
+                Plane plane = new Plane(startPlatform.up, startPlatform.position);
+                height = plane.GetDistanceToPoint(fingerPoint);
+                height -= 0.5052238f + rollMargin;
             }
-            if (num3 > 0f && !MRigidbody.isKinematic && !blocked)
+            if (height > 0f && !MRigidbody.isKinematic && !blocked)
             {
                 MRigidbody.isKinematic = true;
                 timer = 0f;
@@ -943,9 +939,8 @@ public class Ball : DynamicObject
                 {
                     MusicManager.Instance.PlayClip(AudioType.ThrowBall, MRigidbody.position);
                 }
-                Collider[] array = UnityEngine.Physics.OverlapSphere(MRigidbody.position, 5f, (1 << LayerMask.NameToLayer("Barrier")) | (1 << LayerMask.NameToLayer("Default")));
-                Collider[] array2 = array;
-                foreach (Collider other in array2)
+                Collider[] nearby = UnityEngine.Physics.OverlapSphere(MRigidbody.position, 5f, (1 << LayerMask.NameToLayer("Barrier")) | (1 << LayerMask.NameToLayer("Default")));
+                foreach (Collider other in nearby)
                 {
                     UnityEngine.Physics.IgnoreCollision(GetComponent<Collider>(), other);
                 }
@@ -953,22 +948,22 @@ public class Ball : DynamicObject
             }
             if (MRigidbody.isKinematic)
             {
-                vector2.x = Mathf.Lerp(vector2.x, grab_point.x, 0.5f);
-                vector2.z = Mathf.Lerp(vector2.z, grab_point.z, 1f);
-                vector2 += Vector3.Normalize(vector3) * num2 * 10f;
-                vector2.y += timer * (1f - num2) * 2f;
-                MTran.position = Vector3.Slerp(MTran.position, vector2, delayFingerPos);
+                fingerPoint.x = Mathf.Lerp(fingerPoint.x, grab_point.x, 0.5f);
+                fingerPoint.z = Mathf.Lerp(fingerPoint.z, grab_point.z, 1f);
+                fingerPoint += Vector3.Normalize(aim) * swipeHeight * 10f;
+                fingerPoint.y += timer * (1f - swipeHeight) * 2f;
+                MTran.position = Vector3.Slerp(MTran.position, fingerPoint, delayFingerPos);
             }
             else
             {
-                Vector3 velocity = (vector2 - MTran.position) * 6f;
+                Vector3 velocity = (fingerPoint - MTran.position) * 6f;
                 velocity.y = 0f;
                 velocity.z = 0f;
                 MRigidbody.velocity = velocity;
             }
             if (MRigidbody.isKinematic && timer > 0.1f)
             {
-                if ((prevLength <= 1.1754944E-38f && !flag2) || stationaryFrame >= 3)
+                if ((moveDistance <= 1.1754944E-38f && !fingerDown) || stationaryFrame >= 3)
                 {
                     throwType = ThrowType.Stop;
                     Debug.Log("发射1");
@@ -984,7 +979,7 @@ public class Ball : DynamicObject
             switchBallDistance += Vector3.Distance(MTran.position, previousPosition);
             previousPosition = MRigidbody.position;
         }
-        if (flag3)
+        if (released)
         {
             if (!blocked && grabbed)
             {
@@ -1026,20 +1021,21 @@ public class Ball : DynamicObject
         if (!Main.instance.IsPause && powershotFadeTimer > 0f)
         {
             float t = powershotFadeTimer / powershotFadeTime;
-            float num4 = powershotFadeAnim.Evaluate(1f - t);
+            float fade = powershotFadeAnim.Evaluate(1f - t);
             if (fxFlare != null)
             {
                 // sharedMaterial changes the flare material asset for every user of it, unlike the
                 // Android path which uses a per-renderer copy.
-                fxFlare.GetComponent<Renderer>().sharedMaterial.color = Color.white * num4;
-                fxFlare.GetComponent<Renderer>().sharedMaterial.SetColor("_TintColor", Color.white * num4);
+                fxFlare.GetComponent<Renderer>().sharedMaterial.color = Color.white * fade;
+                fxFlare.GetComponent<Renderer>().sharedMaterial.SetColor("_TintColor", Color.white * fade);
             }
             powershotFadeTimer -= GameStatusSingleplayer.realtimeDelta;
         }
         prev_point = touchPosition;
-        if (flag3)
+        if (released)
         {
             fingerId = -1;
+
         }
     }
 }
