@@ -94,11 +94,11 @@ public class DynamicObject : MonoBehaviour
 			{
 				// The hit bonus is paid through addScore, which zeroes BaseScore, so the real
 				// score is saved and restored around it.
-				var temp = BaseScore;
+				var savedScore = BaseScore;
 				BaseScore = onHitScore;
 				addScore(MTran.position);
 				onHitScore = 0;
-				BaseScore = temp;
+				BaseScore = savedScore;
 			}
 
             if (!this.GetComponent<AudioSource>())

@@ -133,11 +133,11 @@ public class FingerGuide : MonoBehaviour
             root.gameObject.SetActive(false);
         }
         //1秒后引导手指开始显示
-        float temp = 1;
-        while (temp > 0)
+        float remaining = 1;
+        while (remaining > 0)
         {
             // 0.005 per frame is 200 frames, so the wait in seconds depends on the frame rate.
-            temp -= 0.005f;
+            remaining -= 0.005f;
             yield return 0;
         }
         // The loop only continues while enabled, so CloseFingerGuide ends it after the current

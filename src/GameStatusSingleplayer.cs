@@ -128,27 +128,27 @@ public class GameStatusSingleplayer : MonoBehaviour
 		LevelScore += val;
 	}
 
-	public void RegisterObject(DynamicObject go)
+	public void RegisterObject(DynamicObject dynamicObject)
 	{
 		// The registered flag makes a repeat registration do nothing.
-		if(go.registered == false)
+		if(dynamicObject.registered == false)
 		{
-			registeredObjList.Add(go);
-			go.registered = true;
+			registeredObjList.Add(dynamicObject);
+			dynamicObject.registered = true;
 
-			if(go.type == DynamicObjectType.Can 
-			   || go.type == DynamicObjectType.ExplosiveCan 
-			   || go.type == DynamicObjectType.BonusCan)
+			if(dynamicObject.type == DynamicObjectType.Can 
+			   || dynamicObject.type == DynamicObjectType.ExplosiveCan 
+			   || dynamicObject.type == DynamicObjectType.BonusCan)
             {
-                if(go.IsRequiredRegister)
+                if(dynamicObject.IsRequiredRegister)
 				    cansNo ++;
 			}
 
 			// A ball registered after every can is cleared pops its score at once and counts as
 			// remaining, as UnregisterObject takes it off again.
-			if (go.type == DynamicObjectType.Ball && cansNo <= 0)
+			if (dynamicObject.type == DynamicObjectType.Ball && cansNo <= 0)
 			{
-				Ball ball = (Ball)go;
+				Ball ball = (Ball)dynamicObject;
 				remanentBalls++;
 				ball.PopupScore(1);
 			}
@@ -206,9 +206,9 @@ public class GameStatusSingleplayer : MonoBehaviour
         }
     }
 	
-	public void UnregisterObject(DynamicObject go)
+	public void UnregisterObject(DynamicObject dynamicObject)
 	{
-		if(go.type == DynamicObjectType.Ball)
+		if(dynamicObject.type == DynamicObjectType.Ball)
 		{
 			if (Game.Instance.CurrentMode == GameMode.Endless)
 			{
@@ -221,26 +221,26 @@ public class GameStatusSingleplayer : MonoBehaviour
 				remanentBalls--;
 		}
 		
-		if(go.registered == true)
+		if(dynamicObject.registered == true)
 		{
-			go.registered = false;
+			dynamicObject.registered = false;
 
-			unregisteredObjList.Add(go);
-			registeredObjList.Remove(go);
+			unregisteredObjList.Add(dynamicObject);
+			registeredObjList.Remove(dynamicObject);
 
-            if (go.type == DynamicObjectType.Can 
-			   || go.type == DynamicObjectType.ExplosiveCan 
-			   || go.type == DynamicObjectType.BonusCan)
+            if (dynamicObject.type == DynamicObjectType.Can 
+			   || dynamicObject.type == DynamicObjectType.ExplosiveCan 
+			   || dynamicObject.type == DynamicObjectType.BonusCan)
             {
-                DeleteRecordCanObject(go);
+                DeleteRecordCanObject(dynamicObject);
             }
-            if (go.type == DynamicObjectType.Can 
-			   || go.type == DynamicObjectType.ExplosiveCan 
-			   || go.type == DynamicObjectType.BonusCan)
+            if (dynamicObject.type == DynamicObjectType.Can 
+			   || dynamicObject.type == DynamicObjectType.ExplosiveCan 
+			   || dynamicObject.type == DynamicObjectType.BonusCan)
             {
 
 
-                if(go.IsRequiredRegister){
+                if(dynamicObject.IsRequiredRegister){
                     cansNo--;
 					if(cansNo <= 0)
 					{

@@ -51,11 +51,11 @@ public class HealthPanel : MonoBehaviour
         // Below 10 diamonds the diamond-pack purchase dialog opens instead, always for
         // DiamondTypeFour whatever the item cost.
         if(PlayerData.Instance.Diamond < 10) {
-            string text1 = "游戏名称：全金属打击";
-            string text2 = "礼包名称：钻石";
-            string text3 = "礼包价格：9元";
+            string gameName = "游戏名称：全金属打击";
+            string giftName = "礼包名称：钻石";
+            string giftPrice = "礼包价格：9元";
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append(text1 + '\n' + text2 + '\n' + text3);
+            stringBuilder.Append(gameName + '\n' + giftName + '\n' + giftPrice);
             UIManager.Instance.InformUIInstance.OpenBuyInformUI(UIInformType.DiamondTypeFour, stringBuilder.ToString());
         }
         else {
@@ -75,11 +75,11 @@ public class HealthPanel : MonoBehaviour
     public void BuyItem2() {
          // Same flow as BuyItem1 at a cost of 20 diamonds for StaminaGoodsThree.
          if(PlayerData.Instance.Diamond < 20) {
-             string text1 = "游戏名称：全金属打击";
-            string text2 = "礼包名称：钻石";
-            string text3 = "礼包价格：9元";
+             string gameName = "游戏名称：全金属打击";
+            string giftName = "礼包名称：钻石";
+            string giftPrice = "礼包价格：9元";
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append(text1 + '\n' + text2 + '\n' + text3);
+            stringBuilder.Append(gameName + '\n' + giftName + '\n' + giftPrice);
             UIManager.Instance.InformUIInstance.OpenBuyInformUI(UIInformType.DiamondTypeFour, stringBuilder.ToString());
         }
         else {
@@ -97,11 +97,11 @@ public class HealthPanel : MonoBehaviour
     public void BuyItem3() {
          // Same flow at 35 diamonds for StaminaGoodsFour.
          if(PlayerData.Instance.Diamond < 35) {
-             string text1 = "游戏名称：全金属打击";
-            string text2 = "礼包名称：钻石";
-            string text3 = "礼包价格：9元";
+             string gameName = "游戏名称：全金属打击";
+            string giftName = "礼包名称：钻石";
+            string giftPrice = "礼包价格：9元";
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append(text1 + '\n' + text2 + '\n' + text3);
+            stringBuilder.Append(gameName + '\n' + giftName + '\n' + giftPrice);
             UIManager.Instance.InformUIInstance.OpenBuyInformUI(UIInformType.DiamondTypeFour, stringBuilder.ToString());
         }
         else {
@@ -179,28 +179,28 @@ public class HealthPanel : MonoBehaviour
         Health.text = string.Format("{0}/{1}", currentHealth, healthMax);
         Health1.text = string.Format("{0}/{1}", currentHealth, healthMax);
 
-        // A flag stays true while the item count is zero, showing the buy button; owning one or
+        // Each stays true while the item count is zero, showing the buy button; owning one or
         // more shows the use button instead.
-        bool flag1 = true;
-        bool flag2 = true;
-        bool flag3 = true;
+        bool noStaminaGoodsTwo = true;
+        bool noStaminaGoodsThree = true;
+        bool noStaminaGoodsFour = true;
 
         if (PlayerData.Instance.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsTwo) > 0) {
-            flag1 = false;
+            noStaminaGoodsTwo = false;
         }
         if (PlayerData.Instance.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsThree) > 0) {
-            flag2 = false;
+            noStaminaGoodsThree = false;
         }
         if (PlayerData.Instance.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsFour) > 0) {
-            flag3 = false;
+            noStaminaGoodsFour = false;
         }
 
-        buy1.gameObject.SetActive(flag1);
-        buy2.gameObject.SetActive(!flag1);
-        buy3.gameObject.SetActive(flag2);
-        buy4.gameObject.SetActive(!flag2);
-        buy5.gameObject.SetActive(flag3);
-        buy6.gameObject.SetActive(!flag3);
+        buy1.gameObject.SetActive(noStaminaGoodsTwo);
+        buy2.gameObject.SetActive(!noStaminaGoodsTwo);
+        buy3.gameObject.SetActive(noStaminaGoodsThree);
+        buy4.gameObject.SetActive(!noStaminaGoodsThree);
+        buy5.gameObject.SetActive(noStaminaGoodsFour);
+        buy6.gameObject.SetActive(!noStaminaGoodsFour);
 
         int discountCount1 = PlayerData.Instance.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsTwo);
         int discountCount2 = PlayerData.Instance.GetBackpackGoodsTypeCount(BackpackGoodsType.StaminaGoodsThree);
@@ -236,14 +236,14 @@ public class HealthPanel : MonoBehaviour
         healthPanelRootGO.transform.DOLocalMove(endPos, 0.6f).SetUpdate(true).SetEase(Ease.OutBack);
     }
 
-    public void CloseHealthPanel(bool flag = false) {
+    public void CloseHealthPanel(bool backToStage = false) {
         MusicManager.Instance.ButtonClickAudio(0);
         Mask.SetActive(false);
         // Mask is turned off before the tween so the completion callback can detect a reopen
         // during the 0.2 s close.
         Tweener tweener = healthPanelRootGO.transform.DOLocalMove(startPos, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
         // 体验5关卡 提前结束返回选关场景
-        if (flag)
+        if (backToStage)
         {
             UIPanelType type;
             // Stage 2 and 3 map to their panels; any other unlock value, including 1 or above 3,

@@ -675,7 +675,7 @@ public class TipsUI : MonoBehaviour, ITipsUI
     //时间定义
     private float timeValue=10;
     //标记是否计数
-    private bool flag;
+    private bool isCounting;
     private float startTime;
 
     public void ShowTipsUI()
@@ -763,14 +763,14 @@ public class TipsUI : MonoBehaviour, ITipsUI
         resurgenceUI.gameObject.SetActive(true);
         startTime = Time.realtimeSinceStartup;
         timer.text = timeValue.ToString();
-        flag = true;
+        isCounting = true;
     }
     /// <summary>
     /// 关闭复活界面
     /// </summary>
     public void CloseResurgenceUI()
     {
-        flag = false;
+        isCounting = false;
         timeValue = 10;
         resurgenceUI.gameObject.SetActive(false);
         ResultAccounts.instanse.ResurgenceReplay();
@@ -792,7 +792,7 @@ public class TipsUI : MonoBehaviour, ITipsUI
     }
     void Update()
         {
-            if(flag)
+            if(isCounting)
             {
                 var time = Mathf.Ceil(timeValue-Time.realtimeSinceStartup + startTime);
 

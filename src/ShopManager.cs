@@ -85,21 +85,21 @@ public class ShopManager : MonoBehaviour
     {
         // The label must hold a number, as it is parsed back.
         float originalCount = float.Parse(diamondCountText.text);
-        float temp = PlayerData.Instance.Diamond - originalCount;
+        float gap = PlayerData.Instance.Diamond - originalCount;
         var step = 10f;
-        if (Mathf.FloorToInt(Mathf.Abs(temp))/10<5)
+        if (Mathf.FloorToInt(Mathf.Abs(gap))/10<5)
         {
             step = 15;
         }
-        else if (Mathf.FloorToInt(Mathf.Abs(temp)) / 10 >= 5 && Mathf.FloorToInt(Mathf.Abs(temp)) / 10<10)
+        else if (Mathf.FloorToInt(Mathf.Abs(gap)) / 10 >= 5 && Mathf.FloorToInt(Mathf.Abs(gap)) / 10<10)
         {
             step = 20;
         }
-        else if (Mathf.FloorToInt(Mathf.Abs(temp)) / 10 >= 5 )
+        else if (Mathf.FloorToInt(Mathf.Abs(gap)) / 10 >= 5 )
         {
             step = 25;
         }
-        float countPerCount = temp / step;
+        float countPerCount = gap / step;
         if (originalCount<PlayerData.Instance.Diamond)
         {
             while (originalCount < PlayerData.Instance.Diamond)
