@@ -321,7 +321,7 @@ public class DynamicObject : MonoBehaviour
 				{
                     if (LevelSpawner.instance.ToxicCanEffect != null)
 					{
-                        popup = Instantiate(LevelSpawner.instance.ToxicCanEffect, MTran.position  + new Vector3(0, 0.3f, 0.5f), Quaternion.identity) as GameObject;
+                        popup = Instantiate(LevelSpawner.instance.ToxicCanEffect, MTran.position  + new Vector3(0, 0.3f, 0.5f), Quaternion.identity);
 						// All toxic effects share one holder object, which is created on first
 						// use.
 						ExtralFather = GameObject.Find("ExtralFather");

@@ -23,7 +23,7 @@ public class LevelSpawner : MonoBehaviour
     {
         if (null != prefab)
         {
-            GameObject obj = Instantiate(prefab, pos, rot) as GameObject;
+            GameObject obj = Instantiate(prefab, pos, rot);
             obj.transform.parent = transform;
             return obj;
         }
@@ -34,7 +34,7 @@ public class LevelSpawner : MonoBehaviour
     public GameObject SpawnObject(GameObject prefab)
     {
         // The clone keeps the prefab's own pose and is parented under the spawner.
-        GameObject obj = Instantiate(prefab) as GameObject;
+        GameObject obj = Instantiate(prefab);
         obj.transform.parent = transform;
         return obj;
     }

@@ -57,7 +57,7 @@ public class SDKManager : MonoBehaviour
     private Dictionary<string, object> loadPayCodeDic(SDKType sdkType)
     {
         Dictionary<string, object> PayCodeDelegate = null;
-        TextAsset data = Resources.Load<TextAsset>("JsonFiles/ProductCode") as TextAsset;
+        TextAsset data = Resources.Load<TextAsset>("JsonFiles/ProductCode");
         string str = data.ToString();
         Dictionary<string, object> dic = Json.Deserialize(str) as Dictionary<string, object>;
 

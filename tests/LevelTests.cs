@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 4 to 8: choosing and starting a level, throwing, winning, losing, the in-level menu.</summary>
+    /// <summary>Choosing and starting a level, throwing, winning, losing, the in-level menu.</summary>
     public class LevelTests : HostTest
     {
         static GameStatusSingleplayer Status { get { return GameStatusSingleplayer.instance; } }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 2, 3, 14 and 16: the main menu.</summary>
+    /// <summary>The main menu: navigation, progress, settings and sound, messages and leaving the game.</summary>
     public class MainMenuTests : HostTest
     {
         static UIPanelType Page { get { return MainUI.Instance.CurrentPanelType; } }

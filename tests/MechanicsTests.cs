@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 17 to 20: level mechanics, effects, the bitmap font, the debug overlays.</summary>
+    /// <summary>Level mechanics, effects, the bitmap font, the debug overlays.</summary>
     public class MechanicsTests : HostTest
     {
         static Vector3 At(string name) { return Find(name).transform.position; }

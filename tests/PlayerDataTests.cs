@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The saved-data rules the jobs rest on, against the prefs file.</summary>
+    /// <summary>The saved-data rules the game rests on, against the prefs file.</summary>
     public class PlayerDataTests : HostTest
     {
         static PlayerData Data { get { return PlayerData.Instance; } }

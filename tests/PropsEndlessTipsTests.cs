@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 9, 10 and 15: in-level props, endless mode and the new-can tips.</summary>
+    /// <summary>In-level props, endless mode and the new-can tips.</summary>
     public class PropsEndlessTipsTests : HostTest
     {
         static PayFunction Pay { get { return ResultAccounts.instanse.PayFunctionInstance; } }

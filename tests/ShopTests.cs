@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 11, 12 and 13: the shop and purchases, the backpack, the stamina panel.</summary>
+    /// <summary>The shop and purchases, the backpack, the stamina panel.</summary>
     public class ShopTests : HostTest
     {
         static SDK360 Sdk { get { return (SDK360)SDKManager.Instance.SDK; } }

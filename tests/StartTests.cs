@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 1: first start and saved progress.</summary>
+    /// <summary>First start and saved progress.</summary>
     public class StartTests : HostTest
     {
         [Fact]
