@@ -83,36 +83,36 @@ public class ExplosiveCan : NormalCan
 			// Uses != Length, so the bound must stay the exact array length.
 			for (int n = 0; n != cols.Length; n++)
 			{
-				var wrapper_collision = cols[n];
+				var nearby_collider = cols[n];
 
-				if (wrapper_collision.GetComponent<Rigidbody>() && wrapper_collision.GetComponent<Transform>() !=
+				if (nearby_collider.GetComponent<Rigidbody>() && nearby_collider.GetComponent<Transform>() !=
                     this.GetComponent<Transform>())
 				{
 
-					var dynamic_obj = wrapper_collision.gameObject.GetComponent<DynamicObject>();
+					var dynamic_obj = nearby_collider.gameObject.GetComponent<DynamicObject>();
 					if (collision_with_ball)
 					{
-						var destructible = wrapper_collision.gameObject.GetComponent<Destructible>();
+						var destructible = nearby_collider.gameObject.GetComponent<Destructible>();
 
 						if (destructible)
 						{
-							var closest_destructible_point = wrapper_collision.ClosestPointOnBounds(GetComponent<Transform>().position);
+							var closest_destructible_point = nearby_collider.ClosestPointOnBounds(GetComponent<Transform>().position);
 
 							//odleglosc wylicznionego punktu od srodka puszki exploded
-							var array_small_exploded_to_point = closest_destructible_point -
+							var offset_to_point = closest_destructible_point -
                                                                 GetComponent<Transform>().position;
 
 							//normalizacja x do przedzialu <>
-							float fix_dynamic_force = 1f - array_small_exploded_to_point.magnitude / explosionRadius * 1.2f;
+							float fix_dynamic_force = 1f - offset_to_point.magnitude / explosionRadius * 1.2f;
 							fix_dynamic_force = impact_force * fix_dynamic_force * 0.15f;
 
 							//wektor skierowqy na odlosc wyliczonego punktu od samego punktu
 							destructible.DelayedDestruct(closest_destructible_point,
-                                                         array_small_exploded_to_point.normalized * fix_dynamic_force);
+                                                         offset_to_point.normalized * fix_dynamic_force);
 						}
 
                         // dalece muszace uderzenie, w perspektywie moze uderzyc w setki obiektow
-                        wrapper_collision.GetComponent<Rigidbody>().AddExplosionForce(impact_force,
+                        nearby_collider.GetComponent<Rigidbody>().AddExplosionForce(impact_force,
                                                                                       GetComponent<Transform>().position,
                                                                                       explosionRadius * 1.2f,
                                                                                       upwardsModifier);
@@ -120,7 +120,7 @@ public class ExplosiveCan : NormalCan
 					else
                     if (dynamic_obj && !dynamic_obj.registered)
 					{
-						wrapper_collision.GetComponent<Rigidbody>().AddExplosionForce(impact_force,
+						nearby_collider.GetComponent<Rigidbody>().AddExplosionForce(impact_force,
                                                                                       GetComponent<Transform>().position,
                                                                                       explosionRadius * 1.2f,
                                                                                       upwardsModifier);
@@ -133,18 +133,18 @@ public class ExplosiveCan : NormalCan
 						{
 							// ExplosiveCan derives from NormalCan, so this cast holds for that
 							// type.
-							var exppl = (NormalCan) dynamic_obj;
+							var neighbour_can = (NormalCan) dynamic_obj;
 							//wylicza z punktu wagi, o ile maz elprodowac puszka
-							float ppp = 1f - Mathf.Clamp01(((wrapper_collision.GetComponent<Transform>().position -
+							float neighbour_force = 1f - Mathf.Clamp01(((nearby_collider.GetComponent<Transform>().position -
                                                              GetComponent<Transform>().position).magnitude) /
                                                            explosionRadius * 1.2f);
-							ppp = impact_force * ppp * 0.15f;
+							neighbour_force = impact_force * neighbour_force * 0.15f;
 
 							// With the default values, a nearby can chains only when
 							// impact_force*0.15*(1 - distance term) exceeds 200.
-							if (ppp > 200)
+							if (neighbour_force > 200)
 							{
-								exppl.Impact(GetComponent<Transform>().position);
+								neighbour_can.Impact(GetComponent<Transform>().position);
 							}
 						}
 					}
