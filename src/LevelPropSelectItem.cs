@@ -106,10 +106,10 @@ public class LevelPropSelectItem : MonoBehaviour
                 if (Application.loadedLevelName.Equals("MainUI"))
                 {
                     string gameName = "游戏名称：全金属打击";
-                    string name = "礼包名称：钻石";
-                    string str3 = "礼包价格：9元";
+                    string giftName = "礼包名称：钻石";
+                    string giftPrice = "礼包价格：9元";
                     StringBuilder builder = new StringBuilder();
-                    builder.Append(gameName + "\n" + name + "\n" + str3);
+                    builder.Append(gameName + "\n" + giftName + "\n" + giftPrice);
                     UIManager.Instance.InformUIInstance.OpenBuyInformUI(UIInformType.DiamondTypeFour,builder.ToString());
                 }else
                 {

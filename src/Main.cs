@@ -111,28 +111,28 @@ public class Main : MonoBehaviour
 	{
 		// Needs at least 5 spawn points, with x increasing from index 4 toward index 0.
 		Vector3 ballspawnpoint = ballSpawnPointTransList [4].position;
-		Vector3 ballspawnpoint2 = ballSpawnPointTransList [4].position;
-		Vector3 ballspawnpoint3 = new Vector3 (-0.495f, -0.101f, -18.56f);
-		float ballrasi = 0.55f;
+		Vector3 rayStart = ballSpawnPointTransList [4].position;
+		Vector3 rayEnd = new Vector3 (-0.495f, -0.101f, -18.56f);
+		float ballRadius = 0.55f;
 		RaycastHit hit;
 		// Casts from point 4 toward a fixed point, hitting only the Balls layer. The first ball
 		// hit, minus the 0.55 radius, picks the nearest free slot. No hit, or an x exactly on a
 		// boundary, falls to slot 0.
-		if (Physics.Raycast (ballspawnpoint2, (ballspawnpoint3-ballspawnpoint2).normalized, out hit , Vector3.Distance(ballspawnpoint2,ballspawnpoint3), 1 << LayerMask.NameToLayer ("Balls"))) {
-			if (hit.collider.transform.position.x-ballrasi < ballSpawnPointTransList[3].position.x)
+		if (Physics.Raycast (rayStart, (rayEnd-rayStart).normalized, out hit , Vector3.Distance(rayStart,rayEnd), 1 << LayerMask.NameToLayer ("Balls"))) {
+			if (hit.collider.transform.position.x-ballRadius < ballSpawnPointTransList[3].position.x)
 			{
 				ballspawnpoint = ballSpawnPointTransList [4].position;
 			}else{
-				if(hit.collider.transform.position.x-ballrasi > ballSpawnPointTransList[3].position.x && 
-				   hit.collider.transform.position.x-ballrasi < ballSpawnPointTransList[2].position.x){
+				if(hit.collider.transform.position.x-ballRadius > ballSpawnPointTransList[3].position.x && 
+				   hit.collider.transform.position.x-ballRadius < ballSpawnPointTransList[2].position.x){
 					ballspawnpoint = ballSpawnPointTransList [3].position;
 				}else{
-					if(hit.collider.transform.position.x-ballrasi > ballSpawnPointTransList[2].position.x && 
-					   hit.collider.transform.position.x-ballrasi < ballSpawnPointTransList[1].position.x){
+					if(hit.collider.transform.position.x-ballRadius > ballSpawnPointTransList[2].position.x && 
+					   hit.collider.transform.position.x-ballRadius < ballSpawnPointTransList[1].position.x){
 						ballspawnpoint = ballSpawnPointTransList [2].position;
 					}else{
-						if(hit.collider.transform.position.x-ballrasi > ballSpawnPointTransList[1].position.x && 
-						   hit.collider.transform.position.x-ballrasi < ballSpawnPointTransList[0].position.x){
+						if(hit.collider.transform.position.x-ballRadius > ballSpawnPointTransList[1].position.x && 
+						   hit.collider.transform.position.x-ballRadius < ballSpawnPointTransList[0].position.x){
 							ballspawnpoint = ballSpawnPointTransList [1].position;
 						}else{
 							ballspawnpoint = ballSpawnPointTransList [0].position;

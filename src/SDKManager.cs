@@ -58,8 +58,8 @@ public class SDKManager : MonoBehaviour
     {
         Dictionary<string, object> PayCodeDelegate = null;
         TextAsset data = Resources.Load<TextAsset>("JsonFiles/ProductCode");
-        string str = data.ToString();
-        Dictionary<string, object> dic = Json.Deserialize(str) as Dictionary<string, object>;
+        string json = data.ToString();
+        Dictionary<string, object> dic = Json.Deserialize(json) as Dictionary<string, object>;
 
         switch (sdkType)
         {

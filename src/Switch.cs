@@ -24,7 +24,7 @@ public class Switch : MonoBehaviour
         {
             if (isSwitch == true)
             {
-                Lunch();
+                Launch();
             }
             if (isSpawn == true)
             {
@@ -38,7 +38,7 @@ public class Switch : MonoBehaviour
         }
     }
 
-    void Lunch()
+    void Launch()
     {
         // Only targets tagged "platform_rect" are started, and each of those must carry an UpDown
         // component.
