@@ -35,7 +35,7 @@ public class PlayerData
     // 私有化构造函数
     private PlayerData() { }
     // 定义一个静态锁对象
-    private static readonly System.Object syncRoot = new System.Object();
+    private static readonly System.Object lockObj = new System.Object();
 
     #region  获取自身对象实例
     /// <summary>
@@ -49,7 +49,7 @@ public class PlayerData
             // inner test stops two threads that both passed the outer test from each creating one.
             if (null == instance)
             {
-                lock (syncRoot) // 防止多个线程争抢资源
+                lock (lockObj) // 防止多个线程争抢资源
                 {
                     if (null == instance)
                     {
