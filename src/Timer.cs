@@ -58,7 +58,7 @@ public class Timer : MonoBehaviour
         }
         // 时间推算函数：检查间隔时间是否大于恢复一点能量的时间
         CurrentTime = DateTime.Now;         // 获取当前时间
-        int tempTime;
+        int countDownTime;
         int deltaTime = calculateDeltaTime(startTime, CurrentTime);
         // recordTime holds the seconds remaining when the current startTime was set; once
         // reached, one point is granted and the cycle restarts.
@@ -69,18 +69,18 @@ public class Timer : MonoBehaviour
             startTime = DateTime.Now;
             // Remainder of deltaTime over the interval; e.g. RewardTimeLen 60 and deltaTime 61
             // gives 1, and a zero remainder shows the full 60 instead.
-            tempTime = deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen;
-            tempTime = tempTime > 0 ? tempTime : this.RewardTimeLen;
+            countDownTime = deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen;
+            countDownTime = countDownTime > 0 ? countDownTime : this.RewardTimeLen;
 
             // Formats seconds as mm:ss, e.g. 75 becomes "01:15"; TimeCheck and SaveStartTime parse
             // this string back.
-            countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
+            countDownStr = (countDownTime / 60).ToString("00") + ':' + (countDownTime % 60).ToString("00");
             timerText.text = countDownStr;
         }
         else {
             // Here deltaTime is below recordTime, so some time is always left.
-            tempTime = this.recordTime - deltaTime;
-            countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
+            countDownTime = this.recordTime - deltaTime;
+            countDownStr = (countDownTime / 60).ToString("00") + ':' + (countDownTime % 60).ToString("00");
             timerText.text = countDownStr;
         }
     }
@@ -114,7 +114,7 @@ public class Timer : MonoBehaviour
         // device culture matching the one that saved it.
         this.startTime = DateTime.Parse(PlayerPrefs.GetString("startTime", DateTime.Now.ToString())); // 如果读不到开始时间，则将当前时间作为开始时间
         this.CurrentTime = DateTime.Now;                                                            // 读到开始时间，保存的时间就不用减去正常的时间，使用正常时间参与计算
-        int tempTime;
+        int countDownTime;
         int deltaTime = calculateDeltaTime(this.startTime, this.CurrentTime);
         this.startTime = DateTime.Now;                                  // 更新开始时间
         // PauseTime is the countdown left at save time; elapsed time beyond it earns the first
@@ -128,28 +128,28 @@ public class Timer : MonoBehaviour
                     addStamina();
                 }
                 // What is left of the interval already under way.
-                tempTime = this.RewardTimeLen - (deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen);
-                tempTime = tempTime > 0 ? tempTime : this.RewardTimeLen;
-                countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
+                countDownTime = this.RewardTimeLen - (deltaTime - deltaTime / this.RewardTimeLen * this.RewardTimeLen);
+                countDownTime = countDownTime > 0 ? countDownTime : this.RewardTimeLen;
+                countDownStr = (countDownTime / 60).ToString("00") + ':' + (countDownTime % 60).ToString("00");
                 timerText.text = countDownStr;
             }
             else {
-                tempTime = this.RewardTimeLen - deltaTime;
-                countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
+                countDownTime = this.RewardTimeLen - deltaTime;
+                countDownStr = (countDownTime / 60).ToString("00") + ':' + (countDownTime % 60).ToString("00");
                 timerText.text = countDownStr;
             }
         }
         else {
             // Not enough time passed for a point, so the countdown resumes from what was left at
             // save time.
-            tempTime = PlayerPrefs.GetInt("PauseTime", RewardTimeLen) - deltaTime;
-            countDownStr = (tempTime / 60).ToString("00") + ':' + (tempTime % 60).ToString("00");
+            countDownTime = PlayerPrefs.GetInt("PauseTime", RewardTimeLen) - deltaTime;
+            countDownStr = (countDownTime / 60).ToString("00") + ':' + (countDownTime % 60).ToString("00");
             timerText.text = countDownStr;
         }
-        string[] temp = timerText.text.Split(':');
+        string[] minutesSeconds = timerText.text.Split(':');
         // Rebuilds recordTime in seconds from the displayed mm:ss so FixedUpdate continues the
         // same countdown.
-        this.recordTime = Int32.Parse(temp[0]) * 60 + Int32.Parse(temp[1]);
+        this.recordTime = Int32.Parse(minutesSeconds[0]) * 60 + Int32.Parse(minutesSeconds[1]);
         // Saved, so a later check (a resume) counts only the time since this one.
         SaveStartTime();
     }
@@ -167,8 +167,8 @@ public class Timer : MonoBehaviour
         if(PlayerData.Instance.Stamina == PlayerData.Instance.StaminaUpLimit) return;
         startTime = DateTime.Now;
         PlayerPrefs.SetString("startTime", startTime.ToString());
-        string[] temp = countDownStr.Split(':');
-        PlayerPrefs.SetInt("PauseTime", Int32.Parse(temp[0]) * 60 + Int32.Parse(temp[1]));
+        string[] minutesSeconds = countDownStr.Split(':');
+        PlayerPrefs.SetInt("PauseTime", Int32.Parse(minutesSeconds[0]) * 60 + Int32.Parse(minutesSeconds[1]));
     }
 
     private void addStamina() {
