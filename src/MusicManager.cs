@@ -80,6 +80,8 @@ public class MusicManager : MonoBehaviour
 
 
     private AudioSource audioSource;
+    // One generator for every call, so calls within the same clock tick still pick their own
+    // clip.
     private static System.Random clipRandom = new System.Random();
 
     /// <summary>
@@ -132,32 +134,29 @@ public class MusicManager : MonoBehaviour
             return;
 
         AudioClip clip = null;
-        // One generator for every call, so calls within the same clock tick still pick their own
-        // clip.
-        System.Random rd = clipRandom;
         switch (type)
         {
             case AudioType.Win:
                 // Win and Fail play two sounds together: a fixed base clip plus one random clip
                 // from the array; each array must be non-empty.
-                clip = winAudioArray[rd.Next(0, winAudioArray.Length)];
+                clip = winAudioArray[clipRandom.Next(0, winAudioArray.Length)];
                 AudioSource.PlayClipAtPoint(winAudioBase, pos, buttonAudioVolume);
                 break;
             case AudioType.Fail:
-                clip = failAudioArray[rd.Next(0, failAudioArray.Length)];
+                clip = failAudioArray[clipRandom.Next(0, failAudioArray.Length)];
                 AudioSource.PlayClipAtPoint(failAudioBase, pos, buttonAudioVolume);
                 break;
             case AudioType.BonusBall:
                 clip = bonusBallAudio;
                 break;
             case AudioType.ThrowBall:
-                clip = throwBallAudioList[rd.Next(0, throwBallAudioList.Count)];
+                clip = throwBallAudioList[clipRandom.Next(0, throwBallAudioList.Count)];
                 break;
             case AudioType.BallHit:
-                clip = ballHitAudioList[rd.Next(0, ballHitAudioList.Count)];
+                clip = ballHitAudioList[clipRandom.Next(0, ballHitAudioList.Count)];
                 break;
             case AudioType.BallHitMetal:
-                clip = ballHitMetalAudioList[rd.Next(0, ballHitMetalAudioList.Count)];
+                clip = ballHitMetalAudioList[clipRandom.Next(0, ballHitMetalAudioList.Count)];
                 break;
             // An unknown type leaves clip null, and PlayClipAtPoint is still reached with it.
             default:
