@@ -432,7 +432,8 @@ public class ResultAccounts : MonoBehaviour
     }
     public void GotoNextLevel()
     {
-        if (LevelConfig.Instance.CheckStars(GameStatusSingleplayer.instance.LevelScore) == 0 && PlayerData.Instance.CurrentSelectedStage == PlayerData.Instance.UnlockStage && PlayerData.Instance.CurrentSelectedLevel == PlayerData.Instance.UnlockLevel)
+        // The stars the result showed, as the unlock judged them; endless play has none and goes on.
+        if (Game.Instance.CurrentMode != GameMode.Endless && GetStars() == 0 && PlayerData.Instance.CurrentSelectedStage == PlayerData.Instance.UnlockStage && PlayerData.Instance.CurrentSelectedLevel == PlayerData.Instance.UnlockLevel)
         {
             PayFunctionInstance.ShowInformUIMessage("0星无法解锁下一关", 3);
             return;

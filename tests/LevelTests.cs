@@ -228,6 +228,8 @@ namespace Tests
         [Fact]
         public void NextLevelIsRefusedWithNoStarsOnTheNewestLevelElseItOpensTheNext()
         {
+            SavedProgress(1, 1);
+            PlayerData.Instance.Stamina = 30;
             GameHost.Start();
             EnterLevel(1, 1);
             ResultAccounts.instanse.GotoNextLevel();
@@ -235,9 +237,15 @@ namespace Tests
             Assert.Contains("PayTooltipText: 0星无法解锁下一关", Screen());
             Assert.Equal(1, PlayerData.Instance.CurrentSelectedLevel);
 
+            // Other objects' scores: the level score alone reaches two stars.
+            Status.AddScore(1000);
             KnockRequiredCansDown();
             Assert.True(Until(() => Shown("VictoryPanel")));
-            Run("wait 3", "tap VictoryNextBtn", "wait 1");
+            Run("wait 3");
+            Assert.Equal(30, PlayerData.Instance.Stamina);
+            // Next grants no second reward.
+            Run("tap VictoryNextBtn", "wait 1");
+            Assert.Equal(30, PlayerData.Instance.Stamina);
             Assert.Contains("SelectLevelText: 2", Screen());
             Run("tap StartBtn", "wait 1");
             Assert.Equal("level1-2", Application.loadedLevelName);
@@ -251,6 +259,19 @@ namespace Tests
             Assert.True(Until(() => Shown("VictoryPanel")));
             Run("wait 3", "tap VictoryNextBtn", "wait 1");
             Assert.Contains("SelectLevelText: 2", Screen());
+
+            // Endless play of stage 3 goes on from its level 20 to its level 1.
+            Restart();
+            SavedProgress(3, 20);
+            for (int l = 1; l <= 20; l++) PlayerData.Instance.SetCurrentStageAndLevelStars(3, l, 3);
+            GameHost.Start();
+            Run("tap PlayBtn", "tap PageStage3Btn", "tap EndlessBtn3", "wait 3");
+            Assert.Equal(GameMode.Endless, Game.Instance.CurrentMode);
+            PlayerData.Instance.CurrentSelectedLevel = 20;
+            LevelManager.Instance.PlayGame(3, 20);
+            Run("frames 2");
+            KnockRequiredCansDown();
+            Assert.True(Until(() => Application.loadedLevelName == "level3-1"));
         }
     }
 }
