@@ -21,7 +21,7 @@ public static class GameobjectExpansion
 	public static T AddMissingComponent<T>(this GameObject go) where T : Component
 	{
 		T result = go.GetComponent<T>();
-		if ((Object)result == (Object)null)
+		if (result == null)
 		{
 			result = go.AddComponent<T>();
 		}

@@ -86,15 +86,14 @@ public class Main : MonoBehaviour
 		for (int i = 0; i < Balls; i++)
 		{
 			Ball ball = GameObject.Instantiate(ballPrefabs);
-            GameObject go = ball.gameObject;
 			ball.transform.position = ballSpawnPointTransList[i].position;
 			ball.transform.localRotation = Quaternion.identity;
 			ball.transform.localScale = Vector3.one * 0.9f;
 			Rigidbody rigidbody = ball.gameObject.GetComponent<Rigidbody>();
 			// Freezing Z keeps the ball in the play plane.
 			rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
-			if (go.GetComponent<Rigidbody>())
-				go.GetComponent<Rigidbody>().AddForce(ballSpawnForceDir.normalized * ballSpawnForce);
+			if (ball.GetComponent<Rigidbody>())
+				ball.GetComponent<Rigidbody>().AddForce(ballSpawnForceDir.normalized * ballSpawnForce);
 		}
 	}
 
@@ -154,9 +153,8 @@ public class Main : MonoBehaviour
 				ball.transform.localScale = Vector3.one * 0.9f;
 				Rigidbody rigidbody = ball.gameObject.GetComponent<Rigidbody>();
 				rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
-				Ball tempBall = ball.gameObject.GetComponent<Ball>();
-				if (tempBall && tempBall.GetComponent<Rigidbody>())
-					tempBall.GetComponent<Rigidbody>().AddForce(ballSpawnForceDir.normalized * ballSpawnForce);
+				if (ball && ball.GetComponent<Rigidbody>())
+					ball.GetComponent<Rigidbody>().AddForce(ballSpawnForceDir.normalized * ballSpawnForce);
 		
 	}
 }

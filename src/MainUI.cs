@@ -385,11 +385,11 @@ public class MainUI : MonoBehaviour
             else if (slideDirection == SlideDirection.Vertical && offsetY - startVec.y < -80 
                 && (int)CurrentPanelType >= (int)UIPanelType.StageOne
                 && (int)CurrentPanelType <= horizontalSlideUplimit 
-                && (int)PlayerData.Instance.UnlockStage >= (int)CurrentPanelType - 1)
+                && PlayerData.Instance.UnlockStage >= (int)CurrentPanelType - 1)
             {
                 // Goes from a stage card to its level list three values later, only once the stage
                 // is unlocked: StageOne needs UnlockStage of at least 1.
-                CurrentPanelType = CurrentPanelType + 7 - 4;
+                CurrentPanelType = CurrentPanelType + 3;
                 reset();
                 MusicManager.Instance.ButtonClickAudio(0, null, 1f);
             }
@@ -553,7 +553,7 @@ public class MainUI : MonoBehaviour
                 break;
             case UIPanelType.StageOneLevels:
                 // Locked level lists are refused and the page is left unchanged.
-                if ((int)PlayerData.Instance.UnlockStage < 1)
+                if (PlayerData.Instance.UnlockStage < 1)
                 {
                     IsAllowDrag = true;
                     return;
@@ -562,7 +562,7 @@ public class MainUI : MonoBehaviour
                 reset();
                 break;
             case UIPanelType.StageTwoLevels:
-                if ((int)PlayerData.Instance.UnlockStage < 2)
+                if (PlayerData.Instance.UnlockStage < 2)
                 {
                     IsAllowDrag = true;
                     return;
@@ -571,7 +571,7 @@ public class MainUI : MonoBehaviour
                 reset();
                 break;
             case UIPanelType.StageThreeLevels:
-                if ((int)PlayerData.Instance.UnlockStage < 3)
+                if (PlayerData.Instance.UnlockStage < 3)
                 {
                     IsAllowDrag = true;
                     return;

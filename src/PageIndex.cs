@@ -27,9 +27,8 @@ public partial class PageIndex : MonoBehaviour,IPageIndex
 	/// </summary>
 	void Awake () {
 		originalColor = pageIndexList[0].SelectedImg.color;
-		Color c = originalColor;
-		c.a = 0f;
-		targetColor = c;
+		targetColor = originalColor;
+		targetColor.a = 0f;
 	}
 
 

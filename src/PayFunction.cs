@@ -199,7 +199,7 @@ public class PayFunction : MonoBehaviour
                 {
                     curType = type;
 
-                    if ((PlayerData.Instance.GetBackpackGoodsTypeCount(curType) == 0 ? 0 : 1) != 0)
+                    if (PlayerData.Instance.GetBackpackGoodsTypeCount(curType) != 0)
                     {
                         BuyPropTimes--;
                         switch (type)

@@ -77,7 +77,7 @@ public class VictoryUI : MonoBehaviour, IVictoryUI
         string LevelIndex = PlayerData.Instance.CurrentSelectedStage.ToString() + "-" + PlayerData.Instance.CurrentSelectedLevel.ToString();
         CurLevelText.text = LevelIndex;
         // SetUpdate(true) lets the slide run even when timeScale is 0.
-        var tw = rootUI.DOLocalMove(endMenuPos, 1.0f).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(() => ResultAccounts.instanse.AnimationLock = false);
+        rootUI.DOLocalMove(endMenuPos, 1.0f).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(() => ResultAccounts.instanse.AnimationLock = false);
         // Scores and stars must be set before the timed sequence reads them.
         RecalcScore();
         // The stats start about 0.75s after opening: 0.3s here plus statsDelay 0.45s.
@@ -92,7 +92,7 @@ public class VictoryUI : MonoBehaviour, IVictoryUI
     {
         ResultAccounts.instanse.AnimationLock = true;
         // A zero duration snaps the panel back at once.
-        var tw = rootUI.DOLocalMove(startMenuPos, 0).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(() => ResultAccounts.instanse.AnimationLock = false);
+        rootUI.DOLocalMove(startMenuPos, 0).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(() => ResultAccounts.instanse.AnimationLock = false);
     }
 
     private void ShowStars()
