@@ -107,25 +107,25 @@ public class FingerGuide : MonoBehaviour
         currentPhase = 1;
         arrowImg.fillAmount = currentPhase;
 
-        float originalColorA = 1;
-        while (originalColorA > 0)
+        float alpha = 1;
+        while (alpha > 0)
         {
             // Alpha first creeps down by 0.00005 a frame for about 100 frames as a hold. It then
             // falls 0.0099 a frame, about 101 more frames.
-            if (originalColorA > 0.995f)
+            if (alpha > 0.995f)
             {
-                originalColorA -= 0.00005f;
+                alpha -= 0.00005f;
             }
             else
             {
-                originalColorA -= 0.0099f;
+                alpha -= 0.0099f;
             }
-            Color originalColor= arrowImg.color;
-            originalColor.a = originalColorA;
-            arrowImg.color = originalColor;
-            Color originalColor2 = fingerImg.color;
-            originalColor2.a = originalColorA;
-            fingerImg.color = originalColor2;
+            Color arrowColor= arrowImg.color;
+            arrowColor.a = alpha;
+            arrowImg.color = arrowColor;
+            Color fingerColor = fingerImg.color;
+            fingerColor.a = alpha;
+            fingerImg.color = fingerColor;
             yield return 0;
         }
         if (root.activeSelf)

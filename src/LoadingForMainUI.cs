@@ -40,10 +40,10 @@ public class LoadingForMainUI : MonoBehaviour
         targetColor.a = 0;
         loadingImg.color = targetColor;
         loadingImg.gameObject.SetActive(true);
-        loadingImg.DOColor(originalColor, 0.3f).OnComplete(showLoadingUIBallBack);
+        loadingImg.DOColor(originalColor, 0.3f).OnComplete(showLoadingUICallBack);
     }
 
-    private void showLoadingUIBallBack()
+    private void showLoadingUICallBack()
     {
         root.DOScale(Vector3.one, 0.2f);
         // Entries are nulled after Destroy, so a repeat call passes null to Destroy.

@@ -337,10 +337,10 @@ public class MainUI : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            float offsetX = Input.mousePosition.x;
+            float releaseX = Input.mousePosition.x;
             // A release more than 80 units right of the press steps one page left; level lists
             // fall outside the horizontal limit and ignore this.
-            if (slideDirection == SlideDirection.Horizontal && offsetX - startVec.x > 80 && (int)CurrentPanelType <= horizontalSlideUplimit)
+            if (slideDirection == SlideDirection.Horizontal && releaseX - startVec.x > 80 && (int)CurrentPanelType <= horizontalSlideUplimit)
             {
                 // Clamps at Settings so a right swipe there stays put, with no sound.
                 if ((int)CurrentPanelType - 1 < horizontalSlideDownlimit)
@@ -354,7 +354,7 @@ public class MainUI : MonoBehaviour
                 }
                 reset();
             }
-            else if (slideDirection == SlideDirection.Horizontal && offsetX - startVec.x < -80 && (int)CurrentPanelType <= horizontalSlideUplimit)
+            else if (slideDirection == SlideDirection.Horizontal && releaseX - startVec.x < -80 && (int)CurrentPanelType <= horizontalSlideUplimit)
             {
                 if ((int)CurrentPanelType + 1 > horizontalSlideUplimit)
                 {
@@ -368,10 +368,10 @@ public class MainUI : MonoBehaviour
                 reset();
             }
 
-            float offsetY = Input.mousePosition.y;
+            float releaseY = Input.mousePosition.y;
             // An upward swipe of more than 80 from a level list goes back to its stage card, which
             // sits three values earlier.
-            if (slideDirection == SlideDirection.Vertical && offsetY - startVec.y > 80)
+            if (slideDirection == SlideDirection.Vertical && releaseY - startVec.y > 80)
             {
                 if ((int)CurrentPanelType >= verticalSlideDownlimit && (int)CurrentPanelType <= verticalSlideUplimit)
                 {
@@ -382,7 +382,7 @@ public class MainUI : MonoBehaviour
 
 
             }
-            else if (slideDirection == SlideDirection.Vertical && offsetY - startVec.y < -80 
+            else if (slideDirection == SlideDirection.Vertical && releaseY - startVec.y < -80 
                 && (int)CurrentPanelType >= (int)UIPanelType.StageOne
                 && (int)CurrentPanelType <= horizontalSlideUplimit 
                 && PlayerData.Instance.UnlockStage >= (int)CurrentPanelType - 1)
@@ -504,10 +504,10 @@ public class MainUI : MonoBehaviour
             {
                 for (int j = 0; j < 20; j++)
                 {
-                    var akScore = PlayerData.Instance.GetCurrentStageLevelScore(card.CurrentStage, j + 1);
-                    sectionScore += akScore;
-                    var akStars = PlayerData.Instance.GetCurrentStageAndLevelStars(card.CurrentStage, j + 1);
-                    currentStarCount += akStars;
+                    var scores = PlayerData.Instance.GetCurrentStageLevelScore(card.CurrentStage, j + 1);
+                    sectionScore += scores;
+                    var stars = PlayerData.Instance.GetCurrentStageAndLevelStars(card.CurrentStage, j + 1);
+                    currentStarCount += stars;
                 }
 
                

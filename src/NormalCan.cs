@@ -18,10 +18,10 @@ public class NormalCan : DynamicObject
 		
 		dentMesh = null; // no mesh yet
 		
-		var rot = Vector3.Dot(MTran.up, Vector3.up);
+		var upright = Vector3.Dot(MTran.up, Vector3.up);
 		
 		// Only an upright can, within about 25 degrees of vertical, is snapped to a 45 degree yaw.
-		if (fixRotation && rot >= 0.9f)
+		if (fixRotation && upright >= 0.9f)
 		{
 			MRigidbody.rotation = Quaternion.Euler(0f, 45f, 0f);
 		}

@@ -181,10 +181,10 @@ public class PayFunction : MonoBehaviour
         {
             curType = type;
 
-            StringBuilder Text = new StringBuilder();
-            Text.Append(line1 + "\n" + line2 + "\n" + line3);
+            StringBuilder sb = new StringBuilder();
+            sb.Append(line1 + "\n" + line2 + "\n" + line3);
 
-            OpenBuyInformUI(curType, Text.ToString());
+            OpenBuyInformUI(curType, sb.ToString());
         }
 
         else
@@ -220,9 +220,9 @@ public class PayFunction : MonoBehaviour
                     }
                     else
                     {
-                        StringBuilder Text = new StringBuilder();
-                        Text.Append(line1 + "\n" + line2 + "\n" + line3);
-                        OpenBuyInformUI(curType, Text.ToString());
+                        StringBuilder sb = new StringBuilder();
+                        sb.Append(line1 + "\n" + line2 + "\n" + line3);
+                        OpenBuyInformUI(curType, sb.ToString());
                     }
                 }
                 else

@@ -56,7 +56,7 @@ public class SDKManager : MonoBehaviour
 
     private Dictionary<string, object> loadPayCodeDic(SDKType sdkType)
     {
-        Dictionary<string, object> PayCodeDelegate = null;
+        Dictionary<string, object> payCodeDic = null;
         TextAsset data = Resources.Load<TextAsset>("JsonFiles/ProductCode");
         string json = data.ToString();
         Dictionary<string, object> dic = Json.Deserialize(json) as Dictionary<string, object>;
@@ -65,7 +65,7 @@ public class SDKManager : MonoBehaviour
         {
             case SDKType.SDK360:
                 Dictionary<string, object> sdk360 = dic["SDK360"] as Dictionary<string, object>;
-                PayCodeDelegate = sdk360["PayCode"] as Dictionary<string, object>;
+                payCodeDic = sdk360["PayCode"] as Dictionary<string, object>;
                 break;
 
             default:
@@ -73,6 +73,6 @@ public class SDKManager : MonoBehaviour
                 break;
         }
 
-        return PayCodeDelegate;
+        return payCodeDic;
     }
 }

@@ -7,8 +7,8 @@ public class ScorePopupDestroy : MonoBehaviour {
 	/// stopped first.
 	/// </summary>
 	void OnEnable(){
-		Animator tempanim = GetComponent<Animator>();
-		tempanim.enabled = false;
+		Animator animator = GetComponent<Animator>();
+		animator.enabled = false;
 		Destroy(gameObject);
 	}
 }

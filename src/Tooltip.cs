@@ -60,15 +60,15 @@ public class Tooltip : MonoBehaviour
     private IEnumerator showMessageIEnumerator(float showTime, System.Action action) {
         this.infoHintImg.color = originalColor;
         this.infoText.color = originalColor;
-        float startTime = 0;
-        Color temp = originalColor;
-        while(startTime < showTime) {
-            startTime += Time.unscaledDeltaTime;
+        float elapsed = 0;
+        Color fadeColor = originalColor;
+        while(elapsed < showTime) {
+            elapsed += Time.unscaledDeltaTime;
             // Unscaled time, so a message fades and hides while the game is paused too; alpha
             // falls evenly to zero at showTime.
-            temp.a -= Time.unscaledDeltaTime / showTime;
-            this.infoHintImg.color = temp;
-            this.infoText.color = temp;
+            fadeColor.a -= Time.unscaledDeltaTime / showTime;
+            this.infoHintImg.color = fadeColor;
+            this.infoText.color = fadeColor;
             yield return 0;
         }
         action();

@@ -34,17 +34,17 @@ public class TrashCan : MonoBehaviour
 					{
 						// Reads the TextMesh on the popup root, unlike DynamicObject, which
 						// searches children.
-						TextMesh tempTextHolder = scorePopupHolder.GetComponent<TextMesh>();
+						TextMesh textMesh = scorePopupHolder.GetComponent<TextMesh>();
 					
-						if (tempTextHolder)
+						if (textMesh)
 						{
 							if (dynamic_obj.score2x > 0)
 							{
-								tempTextHolder.text = "+" + dynamic_obj.score2x.ToString();
+								textMesh.text = "+" + dynamic_obj.score2x.ToString();
 							}
 							else
 							{
-								tempTextHolder.text = dynamic_obj.score2x.ToString();
+								textMesh.text = dynamic_obj.score2x.ToString();
 							}
 						}
 					}
