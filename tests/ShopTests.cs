@@ -63,7 +63,6 @@ namespace Tests
             Run("tap " + button);
             Assert.True(Shown("BuyPanel"));
             Assert.Contains(text, Screen());
-            string before = System.IO.File.Exists(PrefsFile) ? System.IO.File.ReadAllText(PrefsFile) : "";
             Run("tap BuyYesBtn", "wait 1", "quit");
             Assert.Equal(new[] { "unityCallSdkFixedPay " + code + " 203.0.113.10:9001/recharge" }, AndroidJavaObject.Calls);
             Assert.Equal(50, Data.Diamond);
